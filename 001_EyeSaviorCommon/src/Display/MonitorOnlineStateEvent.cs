@@ -1,0 +1,9 @@
+using Prism.Events;
+
+namespace EyeSaviorCommon.Display
+{
+    // True if monitors are online
+    public class MonitorOnlineStateEvent : PubSubEvent<bool>
+    {
+    }
+}
