@@ -51,7 +51,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string DisplayPowerState_Instance_created_in_Display_Power_State_ {
             get {
-                return ResourceManager.GetString(ba.bu.d(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText7(), resourceCulture);
             }
         }
         
@@ -60,7 +60,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string All_monitors_are_offline {
             get {
-                return ResourceManager.GetString(ba.bu.E(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText8(), resourceCulture);
             }
         }
         
@@ -69,7 +69,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string Capture_initial_monitor_brightness_of_monitor_0_caused_an_exception_1_ {
             get {
-                return ResourceManager.GetString(ba.bu.e(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText9(), resourceCulture);
             }
         }
         
@@ -78,7 +78,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string At_least_one_monitor_is_online {
             get {
-                return ResourceManager.GetString(ba.bu.F(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText10(), resourceCulture);
             }
         }
         
@@ -87,7 +87,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string _0__has_started {
             get {
-                return ResourceManager.GetString(ba.bu.f(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText11(), resourceCulture);
             }
         }
         
@@ -96,7 +96,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string Attempt_to_set_monitor_brightness_of_monitor_0_caused_an_exception_1_ {
             get {
-                return ResourceManager.GetString(ba.bu.G(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText12(), resourceCulture);
             }
         }
         
@@ -105,7 +105,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string _0__in_use_at__1__ {
             get {
-                return ResourceManager.GetString(ba.bu.g(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText13(), resourceCulture);
             }
         }
         
@@ -114,7 +114,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string Attempt_to_get_monitor_brightness_repeated_of_monitor_0_caused_an_exception_1_ {
             get {
-                return ResourceManager.GetString(ba.bu.H(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText14(), resourceCulture);
             }
         }
         
@@ -123,7 +123,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string _0___1__ {
             get {
-                return ResourceManager.GetString(ba.bu.h(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText15(), resourceCulture);
             }
         }
         
@@ -132,7 +132,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string Removing_monitor_handles_with_monitor_indices________0____because_they_are_no_longer_online_ {
             get {
-                return ResourceManager.GetString(ba.bu.I(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText16(), resourceCulture);
             }
         }
         
@@ -141,7 +141,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string _and__2_ {
             get {
-                return ResourceManager.GetString(ba.bu.i(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText17(), resourceCulture);
             }
         }
         
@@ -150,7 +150,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string Separator_semicolon {
             get {
-                return ResourceManager.GetString(ba.bu.J(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText18(), resourceCulture);
             }
         }
         
@@ -159,7 +159,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string Compiler_emitted {
             get {
-                return ResourceManager.GetString(ba.bu.j(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText19(), resourceCulture);
             }
         }
         
@@ -168,7 +168,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string DisplayPowerState____ {
             get {
-                return ResourceManager.GetString(ba.bu.K(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText20(), resourceCulture);
             }
         }
         
@@ -177,7 +177,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string _0_ {
             get {
-                return ResourceManager.GetString(ba.bu.k(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText21(), resourceCulture);
             }
         }
         
@@ -186,7 +186,7 @@ namespace EyeSaviorCommon {
         /// </summary>
         internal static string Separator_comma {
             get {
-                return ResourceManager.GetString(ba.bu.L(), resourceCulture);
+                return ResourceManager.GetString(App.Resources.StringTable.GetText22(), resourceCulture);
             }
         }
     }

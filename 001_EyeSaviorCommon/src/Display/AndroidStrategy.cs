@@ -74,7 +74,7 @@ namespace EyeSaviorCommon.Display
                     semaphore.Wait();
                     mUsingScreenAutoBrightness = false;
                     mAutomaticBrightnessController.BrightnessInterpolator = value;
-                    mAutomaticBrightnessController.UpdateAutomaticBrightness(false);
+                    mAutomaticBrightnessController.UpdateAutoBrightness(false);
                 }
             }
         }
@@ -104,7 +104,7 @@ namespace EyeSaviorCommon.Display
             // Both arguments are required.
             if (controller == null || brightnessInterpolator == null)
             {
-                throw new ArgumentException(ErrorMessages.B());
+                throw new ArgumentException(StringTable.GetText2());
             }
             eventAggregator = Unity.Un.Instance.Resolve<IEventAggregator>();
             // PowerController設定側のコールバック

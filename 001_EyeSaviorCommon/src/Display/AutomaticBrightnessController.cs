@@ -11,6 +11,7 @@ using EyeSaviorCommon.Server;
 using EyeSaviorCommon.Unity;
 using EyeSaviorCommon.Util;
 using EyeSaviorCommon.Wcf;
+using TimedSamples;
 
 using log4net;
 
@@ -47,12 +48,12 @@ namespace EyeSaviorCommon.Display
         private const int AMBIENT_LIGHT_SHORT_HORIZON = 2000;
         private const int DARKENING_LIGHT_DEBOUNCE = 4000;
 
-        private AmbientLightRingBuffer mAmbientLightRingBuffer;
+        private TimedSampleBuffer mAmbientLightRingBuffer;
         private readonly int mInitialLightSensorRate;
         private int mRecentLightSamples;
         private long mLightSensorEnableTime;
         private int mAmbientLightHorizon;
-        private AmbientLightRingBuffer mBrighteningLightRingBuffer;
+        private TimedSampleBuffer mBrighteningLightRingBuffer;
         private float mLastObservedLux;
         private long mLastObservedLuxTime;
         private AutomaticBrightnessHandler mBrightnessHandler;
@@ -283,10 +284,10 @@ namespace EyeSaviorCommon.Display
             this.mAmbientLightHorizon = AMBIENT_LIGHT_HORIZON;
             this.mWeightingIntercept = WEIGHTING_INTERCEPT;
 
-            this.mAmbientLightRingBuffer = new AmbientLightRingBuffer(
+            this.mAmbientLightRingBuffer = new TimedSampleBuffer(
                 this.mInitialLightSensorRate, this.mAmbientLightHorizon
                 );
-            this.mBrighteningLightRingBuffer = new AmbientLightRingBuffer(
+            this.mBrighteningLightRingBuffer = new TimedSampleBuffer(
                 this.mInitialLightSensorRate, this.mAmbientLightHorizon
                 );
             this.mCallbacks = config.Callbacks;
@@ -342,7 +343,7 @@ namespace EyeSaviorCommon.Display
             // Makes UpdateAmbientLux log and reschedule even when the buffer holds a single
             // sample.
             this.mWarmUp = true;
-            if (this.mAmbientLightRingBuffer.Count() == 0)
+            if (this.mAmbientLightRingBuffer.Length() == 0)
             {
                 this.SetLightSensorRate(this.mInitialLightSensorRate);
             }
@@ -373,12 +374,12 @@ namespace EyeSaviorCommon.Display
             if (time <= this.mLightSensorEnableTime
                 + this.mAmbientLightHorizon)
             {
-                this.mBrighteningLightRingBuffer.Push(time, lux);
+                this.mBrighteningLightRingBuffer.Add(time, lux);
             }
             // Old samples are pruned before the push, so the buffer never holds samples older than
             // the horizon before this one.
-            this.mAmbientLightRingBuffer.Prune(time - this.mAmbientLightHorizon);
-            this.mAmbientLightRingBuffer.Push(time, lux);
+            this.mAmbientLightRingBuffer.DiscardUpTo(time - this.mAmbientLightHorizon);
+            this.mAmbientLightRingBuffer.Add(time, lux);
             // Remember this sample value.
             this.mLastObservedLux = lux;
             this.mLastObservedLuxTime = time;
@@ -387,7 +388,7 @@ namespace EyeSaviorCommon.Display
         internal void Update()
         {
             long time = DateTime.Now.GetTicksMs();
-            this.mAmbientLightRingBuffer.Prune(time - this.mAmbientLightHorizon);
+            this.mAmbientLightRingBuffer.DiscardUpTo(time - this.mAmbientLightHorizon);
             this.UpdateAmbientLux(time);
         }
 
@@ -467,7 +468,7 @@ namespace EyeSaviorCommon.Display
 
             // A lone sample outside warm-up leaves no further update scheduled; the next sensor
             // event schedules one again.
-            if (this.mAmbientLightRingBuffer.Count() != 1
+            if (this.mAmbientLightRingBuffer.Length() != 1
                 || this.mWarmUp
                 )
             {
@@ -475,7 +476,7 @@ namespace EyeSaviorCommon.Display
                     + Resources.ExpectedToTransition
                     + (nextTransitionTime - time).ToString()
                     + Resources.DebugMillisecond
-                    + this.mAmbientLightRingBuffer.Count().ToString()
+                    + this.mAmbientLightRingBuffer.Length().ToString()
                     + Resources.DebugLuxColon
                     + slowAmbientLux.ToString()
                     + Resources.ShortTermLightField
@@ -508,7 +509,7 @@ namespace EyeSaviorCommon.Display
         /// </summary>
         private float CalculateAmbientLux(long time, long horizon)
         {
-            int N = this.mAmbientLightRingBuffer.Count();
+            int N = this.mAmbientLightRingBuffer.Length();
 
             if (N == 0)
             {
@@ -523,7 +524,7 @@ namespace EyeSaviorCommon.Display
             // effect when the window opens.
             for (int i = 0; i < N - 1; i++)
             {
-                if (mAmbientLightRingBuffer.GetTime(i + 1)
+                if (mAmbientLightRingBuffer.TimestampAt(i + 1)
                     > horizonStartTime)
                 {
                     break;
@@ -537,7 +538,7 @@ namespace EyeSaviorCommon.Display
             long endTime = AMBIENT_LIGHT_PREDICTION_TIME_MILLIS;
             for (int i = N - 1; i >= firstObservationIndex; i--)
             {
-                long startTime = mAmbientLightRingBuffer.GetTime(i);
+                long startTime = mAmbientLightRingBuffer.TimestampAt(i);
                 if (i == firstObservationIndex && startTime < horizonStartTime)
                 {
                     startTime = horizonStartTime;
@@ -549,7 +550,7 @@ namespace EyeSaviorCommon.Display
                 float weight = CalculateWeight(
                     duration, endTime);
                 totalWeight += weight;
-                weightedAmbientLuxTotal += mAmbientLightRingBuffer.GetSensorValue(i) * weight;
+                weightedAmbientLuxTotal += mAmbientLightRingBuffer.ValueAt(i) * weight;
                 endTime = duration;
             }
 
@@ -613,18 +614,18 @@ namespace EyeSaviorCommon.Display
         /// </summary>
         private long NextAmbientLightBrighteningTransition(long time)
         {
-            int N = this.mAmbientLightRingBuffer.Count();
+            int N = this.mAmbientLightRingBuffer.Length();
             long earliestValidTime = time;
 
             for (int i = N - 1; i >= 0; i--)
             {
-                if (this.mAmbientLightRingBuffer.GetSensorValue(i)
+                if (this.mAmbientLightRingBuffer.ValueAt(i)
                     <= this.mBrighteningLuxThreshold)
                 {
                     break;
                 }
 
-                earliestValidTime = this.mAmbientLightRingBuffer.GetTime(i);
+                earliestValidTime = this.mAmbientLightRingBuffer.TimestampAt(i);
             }
 
             return earliestValidTime + this.mBrighteningLightDebounceConfig;
@@ -636,16 +637,16 @@ namespace EyeSaviorCommon.Display
         /// </summary>
         private long NextAmbientLightDarkeningTransition(long time)
         {
-            int N = this.mAmbientLightRingBuffer.Count();
+            int N = this.mAmbientLightRingBuffer.Length();
             long earliestValidTime = time;
             for (int i = N - 1; i >= 0; i--)
             {
-                if (this.mAmbientLightRingBuffer.GetSensorValue(i)
+                if (this.mAmbientLightRingBuffer.ValueAt(i)
                     >= this.mDarkeningLuxThreshold)
                 {
                     break;
                 }
-                earliestValidTime = this.mAmbientLightRingBuffer.GetTime(i);
+                earliestValidTime = this.mAmbientLightRingBuffer.TimestampAt(i);
             }
             return earliestValidTime + this.mDarkeningLightDebounceConfig;
         }

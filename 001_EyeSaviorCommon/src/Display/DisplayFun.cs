@@ -4,7 +4,7 @@ using Resources=global::EyeSaviorCommon.Properties.Resources;
 
 namespace EyeSaviorCommon.Display
 {
-    public class DisplayFun
+    public static class DisplayFun
     {
         /// <summary>
         /// Pairs brightness[i] with lux[i-1], so brightness must hold one more entry than lux and
@@ -52,7 +52,7 @@ namespace EyeSaviorCommon.Display
         /// </summary>
         /// <param name="value">the value to clamp - should be between 0.0 and 1.0 inclusive</param>
         /// <returns>the brightness value</returns>
-        public static float ClampAbsoluteBrightness(float value)
+        public static float ClampAbsoluteBrightness(this float value)
         {
 
             return MathUtils.constrain(value, 0, 1);

@@ -5,13 +5,13 @@ using ExtendedXmlSerializer.ExtensionModel.Xml;
 
 namespace EyeSaviorCommon.Serialization
 {
-    public class SerializationUtil
+    public static class SerializationUtil
     {
         /// <summary>
         /// Each call builds a new serializer with the default configuration, so no state or type
         /// registration carries over between calls.
         /// </summary>
-        public static T DeserializeFromString<T>(string data)
+        public static T DeserializeFromString<T>(this string data)
         {
             using (StringReader sr = new StringReader(data))
             {
@@ -19,7 +19,7 @@ namespace EyeSaviorCommon.Serialization
             }
         }
 
-        public static string SerializeToString<T>(T value)
+        public static string SerializeToString<T>(this T value)
         {
             return CreateSerializer().Serialize(value);
         }

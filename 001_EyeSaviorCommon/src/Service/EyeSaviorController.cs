@@ -282,7 +282,7 @@ namespace EyeSaviorCommon.Service
             // leaves no light sensor registered.
             _sensorManager
                 .GetSensors(SensorKind.LIGHT)
-                .ForEach(sensor => { _sensorManager.UnRegisterSensor(sensor); });
+                .ToList().ForEach(sensor => { _sensorManager.UnRegisterSensor(sensor); });
 
             // ReSharper disable once RedundantCheckBeforeAssignment
             if (serialPortInfo != null && serialPortInfo.PortName is { })

@@ -1,0 +1,7 @@
+namespace EyeSaviorCommon.Common
+{
+    public static class SettingKeys
+    {
+        public const string LastMonitorRecordUsed = Constants.SELECTED_MONITORS;
+    }
+}

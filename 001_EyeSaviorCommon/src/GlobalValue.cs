@@ -1,0 +1,7 @@
+namespace EyeSaviorCommon
+{
+    public static class GlobalValue
+    {
+        public const string UNITY_EXIT = "Application exit.";
+    }
+}

@@ -1,0 +1,7 @@
+namespace EyeSaviorCommon.Settings
+{
+    public static class DomainKeys
+    {
+        public const string BRIGHTNESS_CURVE = Constants.CALIBRATION_CURVE;
+    }
+}
