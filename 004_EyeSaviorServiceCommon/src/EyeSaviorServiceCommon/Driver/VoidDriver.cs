@@ -46,10 +46,10 @@ namespace EyeSaviorServiceCommon.Driver
                 // instead of a measurement.
                 if (lux < 0)
                 {
-                    DataReceived?.Invoke(this, new SensorDataReceivedEventArgs(_sensor,null, new float[1], SensorConnectionState.ERROR));
+                    DataReceived?.Invoke(this, new SensorDataReceivedEventArgs(_sensor,null, new float[1], SensorConnectionState.Disconnected));
                     return;
                 }
-                DataReceived?.Invoke(this,  new SensorDataReceivedEventArgs(_sensor,null, new float[] {lux}, SensorConnectionState.CONNECTED));
+                DataReceived?.Invoke(this,  new SensorDataReceivedEventArgs(_sensor,null, new float[] {lux}, SensorConnectionState.Connected));
             }
         }
   }

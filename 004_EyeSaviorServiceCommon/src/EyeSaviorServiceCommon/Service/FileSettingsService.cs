@@ -187,7 +187,7 @@ namespace EyeSaviorServiceCommon.Service
 
 		private void NotificateUiAppSettingsChanged()
 		{
-			_eventAggregator.GetEvent<NotificationEvent>().Publish(DataUpdatedEnum.AppSettingsChanged);
+			_eventAggregator.GetEvent<NotificationEvent>().Publish(DataUpdatedEnum.AllData);
 		}
 
 		private void SaveState()

@@ -246,7 +246,7 @@ namespace EyeSaviorServiceCommon.Wcf
         {
             _monitorService.MarkNotScanned();
             _monitorService.EnsureScannedMonitors(false);
-            _eyeSaviorController.NotifyClients(DataUpdatedEnum.MonitorScanned);
+            _eyeSaviorController.NotifyClients(DataUpdatedEnum.SelectedMonitors);
 
         }
 

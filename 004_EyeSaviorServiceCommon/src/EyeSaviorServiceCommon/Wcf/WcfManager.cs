@@ -7,7 +7,6 @@ using EyeSaviorCommon.Extension;
 using EyeSaviorCommon.Wcf;
 using Resources;
 using Unity;
-using Unity.Attributes;
 
 namespace EyeSaviorServiceCommon.Wcf
 {

@@ -1,0 +1,13 @@
+#!/usr/bin/env bash
+# Starts the brightness service with the stand-ins from stubs/ (see README); it runs until a
+# client calls Quit or Ctrl-C.
+set -euo pipefail
+cd "$(dirname "$0")"
+
+gcc -shared -fPIC -O2 -Wall -o stubs/monitors/libmonitors.so stubs/monitors/monitors.c
+dotnet build -v q -nologo 003_Bootstrap/Bootstrap.csproj
+
+cd 003_Bootstrap/bin/Debug/net48
+# The launcher takes the current local time, Base64 of its UTF-8 text, as the client passes it.
+token=$(date '+%Y-%m-%d %H:%M:%S' | tr -d '\n' | base64)
+exec xvfb-run -a mono Bootstrap.exe "$token"
