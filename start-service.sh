@@ -7,7 +7,10 @@ cd "$(dirname "$0")"
 gcc -shared -fPIC -O2 -Wall -o stubs/monitors/libmonitors.so stubs/monitors/monitors.c
 dotnet build -v q -nologo 003_Bootstrap/Bootstrap.csproj
 
+root=$PWD
 cd 003_Bootstrap/bin/Debug/net48
+# The donation address comes from the local stand-in, not a remote server.
+sed -i "s#key=\"DonationAddressUrl\" value=\"[^\"]*\"#key=\"DonationAddressUrl\" value=\"file://$root/stubs/donation/address.txt\"#" Bootstrap.exe.config
 # The launcher takes the current local time, Base64 of its UTF-8 text, as the client passes it.
 token=$(date '+%Y-%m-%d %H:%M:%S' | tr -d '\n' | base64)
 exec xvfb-run -a mono Bootstrap.exe "$token"
