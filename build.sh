@@ -4,6 +4,8 @@ set -euo pipefail
 cd "$(dirname "$0")"
 
 gcc -shared -fPIC -O2 -Wall -o stubs/monitors/libmonitors.so stubs/monitors/monitors.c
+gcc -shared -fPIC -O2 -Wall -o stubs/sensor/libptyshim.so stubs/sensor/ptyshim.c -ldl
 dotnet build EyeSavior.sln
-# The service's message loop and the launcher tests need an X display.
-xvfb-run -a dotnet test tests/EyeSavior.Tests --no-build
+# The service's message loop needs an X display, and Mono's serial port the pty shim to open
+# the sensor stand-in.
+LD_PRELOAD=$PWD/stubs/sensor/libptyshim.so xvfb-run -a dotnet test tests/EyeSavior.Tests --no-build

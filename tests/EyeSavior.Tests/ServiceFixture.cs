@@ -1,7 +1,10 @@
 using System;
 using System.IO;
 using System.Threading;
+using EyeSaviorCommon.Display;
+using EyeSaviorCommon.Monitor;
 using EyeSaviorCommon.Unity;
+using EyeSaviorServiceCommon.Wcf;
 using EyeSaviorService;
 using Xunit;
 
@@ -39,6 +42,22 @@ namespace EyeSavior.Tests
             {
                 File.Move(_savedSettings, SettingsFile);
             }
+        }
+
+        /// <summary>
+        /// Puts the service back to manual 0.5 with no monitor selection, so every monitor is
+        /// driven.
+        /// </summary>
+        public static void ManualWithoutSelection(EyeSaviorServiceImpl service)
+        {
+            WaitFor(() => Resolve<MonitorService>().OnlineMonitors.Count == 2);
+            service.RequestPowerState(new DisplayPowerRequest { UseAutoBrightness = false, ScreenBrightness = 0.5f }, "test");
+            // The selection resets the power controller, which throws until a first request applied.
+            WaitFor(() =>
+            {
+                try { service.SetSelectedMonitors(null, "test"); return true; }
+                catch (NullReferenceException) { return false; }
+            });
         }
 
         public static T Resolve<T>() => global::Unity.UnityContainerExtensions.Resolve<T>(Un.Instance);

@@ -25,14 +25,7 @@ namespace EyeSavior.Tests
 
         public ServiceJobTests()
         {
-            ServiceFixture.WaitFor(() => _monitors.OnlineMonitors.Count == 2);
-            SetManual(0.5f);
-            // The selection resets the power controller, which throws until a first request applied.
-            ServiceFixture.WaitFor(() =>
-            {
-                try { _service.SetSelectedMonitors(null, "test"); return true; }
-                catch (NullReferenceException) { return false; }
-            });
+            ServiceFixture.ManualWithoutSelection(_service);
         }
 
         private void SetManual(float brightness) =>
@@ -168,7 +161,7 @@ namespace EyeSavior.Tests
         }
 
         [Fact]
-        public void DonationAddressIsFetchedFromTheAddressUrl()
+        public async System.Threading.Tasks.Task DonationAddressIsFetchedFromTheAddressUrl()
         {
             var file = Path.GetTempFileName();
             try
@@ -185,7 +178,7 @@ namespace EyeSavior.Tests
                 Assert.True(ServiceFixture.WaitFor(() => _service.GetCryptoAddress().Address == "second-address"));
 
                 DonCheck.AddressUrl = new Uri(file + ".missing").AbsoluteUri;
-                DonCheck.DoCheck(new EyeSaviorServiceImpl.DonCheckExchange(_service)).Wait();
+                await DonCheck.DoCheck(new EyeSaviorServiceImpl.DonCheckExchange(_service));
                 _service.LoadNewCryptoAddress();
                 Assert.Equal("second-address", _service.GetCryptoAddress().Address);
             }
@@ -208,7 +201,7 @@ namespace EyeSavior.Tests
             {
                 bool applied = ServiceFixture.WaitFor(() => { lock (output) return output.ToString().Contains("monitor 2 brightness 30"); });
                 process.Kill();
-                Assert.True(applied, output.ToString());
+                lock (output) Assert.True(applied, output.ToString());
             }
         }
     }

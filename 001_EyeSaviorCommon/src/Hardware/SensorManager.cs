@@ -249,10 +249,9 @@ namespace EyeSaviorCommon.Hardware
                     if (kv.Value.Contains(mLightSensorListener))
                     {
                         kv.Value.RemoveAll(l => l == mLightSensorListener);
-                        if (kv.Value.Count == 0)
+                        // A sensor already unregistered has no driver left to stop.
+                        if (kv.Value.Count == 0 && this.sensorDrivers.ContainsKey(kv.Key))
                         {
-                            // Assumes a driver exists for every sensor that has listeners; after
-                            // UnRegisterSensor removed it this lookup throws.
                             this.sensorDrivers[kv.Key].Stop();
                             this.sensorDrivers[kv.Key].DataReceived -= SensorManager_DataReceived;
                             this.sensorDrivers.Remove(kv.Key);

@@ -204,10 +204,12 @@ namespace EyeSaviorCommon.Hardware
                                 _log.Debug(StringTable.GetText101());
                                 // シリアルが停止中
                                 _previousSamplingRateMs = null;
-                                _sensorDriver.Start();
                                 _threadStatus = DriverState.Connecting;
                                 sessionRestartWaitMs = ResponseWaitTimeoutMs;
                                 _sensorPingStart = null;
+                                // Started last: its Connected event can arrive at once and must
+                                // find the Connecting state.
+                                _sensorDriver.Start();
                                 break;
                             }
                         case DriverState.Handshaking:

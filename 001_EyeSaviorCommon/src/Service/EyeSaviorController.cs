@@ -176,6 +176,7 @@ namespace EyeSaviorCommon.Service
             
             else if (SensorOnline)
             {
+                _currentIlluminance = null;
                 SensorOnline = false;
             }
         }
