@@ -9,15 +9,12 @@ using Prism.Ioc;
 using Prism.Regions;
 using Prism.Unity;
 using EyeSaviorClientCommon.Wcf;
-using EyeSaviorClientCommon.Winforms;
-using EyeSaviorClientCommon.Wpf;
 using EyeSaviorCommon.Unity;
 using EyeSaviorCommon.Wcf;
 using EyeSaviorDesktop.Proc;
 using EyeSaviorDesktop.ViewModels;
 using EyeSaviorDesktop.Views;
 using EyeSaviorDesktop.Wcf;
-using EyeSaviorDesktop.Wpf;
 using Unity;
 using Unity.Lifetime;
 

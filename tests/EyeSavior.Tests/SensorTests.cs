@@ -23,7 +23,7 @@ namespace EyeSavior.Tests
         private static readonly string StartDevice = Path.GetFullPath(Path.Combine(
             AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..", "stubs", "sensor", "start-device.sh"));
 
-        private readonly string _port = Path.Combine(Path.GetTempPath(), "eyesavior-test-sensor");
+        private readonly string _port = Path.Combine(Path.GetTempPath(), "eyesavior-test-sensor-" + Guid.NewGuid().ToString("N"));
         private readonly string _luxFile = Path.GetTempFileName();
         private Process _device;
         private readonly EyeSaviorServiceImpl _service = new EyeSaviorServiceImpl();
@@ -38,6 +38,8 @@ namespace EyeSavior.Tests
 
         private void StartDeviceStandIn()
         {
+            // A link left by the device before must not pass for the new one.
+            File.Delete(_port);
             _device = Process.Start(new ProcessStartInfo(StartDevice, _port + " " + _luxFile) { UseShellExecute = false });
             Assert.True(ServiceFixture.WaitFor(() => File.Exists(_port)));
         }
@@ -48,6 +50,7 @@ namespace EyeSavior.Tests
             ServiceFixture.WaitFor(() => !_service.IsSensorOnline() && _service.GetCurrentValues().CurrentIlluminance == null);
             _service.SetConfiguredSerialPort(null, "test");
             File.Delete(_luxFile);
+            File.Delete(_port);
         }
 
         private void SetLux(float lux) => File.WriteAllText(_luxFile, lux.ToString(System.Globalization.CultureInfo.InvariantCulture));

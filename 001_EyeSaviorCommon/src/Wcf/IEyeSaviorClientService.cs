@@ -25,7 +25,11 @@ namespace EyeSaviorCommon.Wcf {
         /// <summary>
         /// Raised when the stored donation address changes.
         /// </summary>
-        CryptoAddress	//CRYPTO ADDRESS
+        CryptoAddress,	//CRYPTO ADDRESS
+        /// <summary>
+        /// A second copy of the desktop client was started; the running one shows itself.
+        /// </summary>
+        ApplicationAlreadyRunning
     }
 
     /// <summary>

@@ -1,6 +1,5 @@
 using EyeSaviorCommon.Wcf;
 using Prism.Mvvm;
-using EyeSaviorDesktop.Models;
 using Prism.Events;
 
 namespace EyeSaviorDesktop.ViewModels

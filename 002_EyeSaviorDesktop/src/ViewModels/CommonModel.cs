@@ -423,7 +423,7 @@ namespace EyeSaviorDesktop.ViewModels
             _eventAggregator.GetEvent<NotificationEvent>().Subscribe((DataUpdatedEnum d) =>
             {
                 switch(d) {
-                    case DataUpdatedEnum.Connect:
+                    case DataUpdatedEnum.AllData:
                         // A reconnect notice reloads all data on a worker thread. A failure shows
                         // the not-connected view.
                         Task.Run(async () => {
@@ -440,7 +440,7 @@ namespace EyeSaviorDesktop.ViewModels
                         });
                         break;
 
-                    case DataUpdatedEnum.Brightness:
+                    case DataUpdatedEnum.SensorState:
                         RefreshBrightnessState();
                         break;
 
@@ -450,8 +450,8 @@ namespace EyeSaviorDesktop.ViewModels
 
                     // Sensitivity changes affect the computed current values, so they reuse the
                     // same refresh.
-                    case DataUpdatedEnum.CurrentValues:
-                    case DataUpdatedEnum.CalculationSensitivity:
+                    case DataUpdatedEnum.Lux:
+                    case DataUpdatedEnum.CurrentMonitorBrightness:
                         RefreshCurrentValues();
                         break;
 
@@ -459,7 +459,7 @@ namespace EyeSaviorDesktop.ViewModels
                         RefreshSelectedMonitors();
                         break;
 
-                    case DataUpdatedEnum.SelectedSerialPort:
+                    case DataUpdatedEnum.SerialPort:
                         RefreshSerialPort();
                         break;
 

@@ -1,5 +1,4 @@
 using EyeSaviorCommon.Wcf;
-using EyeSaviorDesktop.Models;
 using Prism.Commands;
 using Prism.Events;
 using Prism.Mvvm;

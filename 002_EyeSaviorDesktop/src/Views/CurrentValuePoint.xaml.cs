@@ -1,7 +1,5 @@
 using System.Windows;
 using System.Windows.Controls;
-using EyeSaviorClientCommon;
-using EyeSaviorCommon.ViewAbstraction;
 
 namespace EyeSaviorDesktop.Views
 {

@@ -2,7 +2,6 @@ using System;
 using Prism.Events;
 using EyeSaviorCommon.Unity;
 using EyeSaviorCommon.Wcf;
-using EyeSaviorDesktop.Wpf;
 using Unity;
 using ServiceBehaviorAttribute = System.ServiceModel.ServiceBehaviorAttribute;
 

@@ -1,0 +1,11 @@
+using Prism.Regions;
+
+namespace EyeSaviorDesktop.ViewModels
+{
+    public class ViewInfoViewModel : PageViewModel
+    {
+        public ViewInfoViewModel(CommonModel commonModel, IRegionManager regionManager) : base(commonModel, regionManager)
+        {
+        }
+    }
+}
