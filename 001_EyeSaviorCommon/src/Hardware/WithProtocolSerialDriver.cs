@@ -176,8 +176,9 @@ namespace EyeSaviorCommon.Hardware
                 _executingThreadCancellationTokenSource.Cancel();
             }
             _executingThreadCancellationTokenSource = new CancellationTokenSource();
-            _executingThreadTask = Task.Factory.StartNew(() => { ExecutionThread(_executingThreadCancellationTokenSource.Token); }, _executingThreadCancellationTokenSource.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
+            // Set before the loop starts, which may already have moved the state on.
             _threadStatus = DriverState.Idle;
+            _executingThreadTask = Task.Factory.StartNew(() => { ExecutionThread(_executingThreadCancellationTokenSource.Token); }, _executingThreadCancellationTokenSource.Token, TaskCreationOptions.LongRunning, TaskScheduler.Default);
         }
         /// <summary>
         /// スレッドの処理
