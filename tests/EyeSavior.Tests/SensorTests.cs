@@ -115,6 +115,9 @@ namespace EyeSavior.Tests
             uint plain = Brightness();
             Auto(0.5f);
             Assert.True(ServiceFixture.WaitFor(() => Brightness() > plain + 1));
+            var preview = _service.CalculateBrightnessCollection(_service.GetCalibrationCurve(), new[] { 2000f });
+            Assert.False(preview.IsAdjustmentNeutral);
+            Assert.True(preview.AdjustedArray[1] > preview.NonAdjustedArray[1]);
         }
 
         [Fact]
