@@ -135,8 +135,10 @@ namespace EyeSavior.Tests
         }
 
         [Fact]
-        public void AFreshStartRegistersTheSavedPortAndResumesAutomaticMode()
+        public void AFreshStartRegistersTheSavedPortAndResumesAutomaticModeWithTheSavedCurve()
         {
+            var defaults = _service.GetCalibrationCurve();
+            _service.SetCalibrationCurve(CalibrationCurvePoint.FromArrays(new[] { 100f, 1000f }, new[] { 0.2f, 0.4f, 0.7f }), "test");
             ConnectSensor();
             Auto(0);
             uint expected = CurveBrightness(_service, 250);
@@ -156,6 +158,7 @@ namespace EyeSavior.Tests
                 process.Kill();
                 lock (output) Assert.True(resumed, output.ToString());
             }
+            _service.SetCalibrationCurve(defaults, "test");
         }
     }
 }
