@@ -1,8 +1,7 @@
 using System;
-using System.Security.Principal;
 using System.ServiceModel;
-using EyeSaviorCommon.Extension;
 using EyeSaviorCommon.Wcf;
+using EyeSaviorServiceCommon.Wcf;
 using Unity;
 
 namespace EyeSaviorClientCommon.Wcf
@@ -41,8 +40,7 @@ namespace EyeSaviorClientCommon.Wcf
         /// </summary>
         public IEyeSaviorService GetClient()
         {
-            var address = Resources.StringTable.GetText7().FormatWith(WindowsIdentity.GetCurrent().Name.Replace('\\', '/'))
-                + Resources.StringTable.GetText8();
+            var address = WcfManager.GatePipeAddress + Resources.StringTable.GetText8();
             return new ChannelFactory<IEyeSaviorService>(new NetNamedPipeBinding(NetNamedPipeSecurityMode.None), new EndpointAddress(address))
                 .CreateChannel();
         }

@@ -25,8 +25,13 @@ namespace EyeSaviorServiceCommon.Wcf
         public WcfManager([Dependency("EyeSaviorWcfService")] Type serviceType)
         {
             _serviceType = serviceType;
-            _gatePipeAdress = StringTable.GetText7().FormatWith(WindowsIdentity.GetCurrent().Name.Replace('\\', '/'));
+            _gatePipeAdress = GatePipeAddress;
         }
+
+        /// <summary>
+        /// The host's base address for the current account; clients reach the service here.
+        /// </summary>
+        internal static string GatePipeAddress => StringTable.GetText7().FormatWith(WindowsIdentity.GetCurrent().Name.Replace('\\', '/'));
         
         /// <summary>
         /// Safe to call again: a previous host is closed before a new one is opened on the same
