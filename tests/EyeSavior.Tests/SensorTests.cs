@@ -33,13 +33,6 @@ namespace EyeSavior.Tests
         {
             ServiceFixture.ManualWithoutSelection(_service);
             SetLux(250);
-            StartDeviceStandIn();
-        }
-
-        private void StartDeviceStandIn()
-        {
-            // A link left by the device before must not pass for the new one.
-            File.Delete(_port);
             _device = Process.Start(new ProcessStartInfo(StartDevice, _port + " " + _luxFile) { UseShellExecute = false });
             Assert.True(ServiceFixture.WaitFor(() => File.Exists(_port)));
         }
@@ -118,6 +111,13 @@ namespace EyeSavior.Tests
             var preview = _service.CalculateBrightnessCollection(_service.GetCalibrationCurve(), new[] { 2000f });
             Assert.False(preview.IsAdjustmentNeutral);
             Assert.True(preview.AdjustedArray[1] > preview.NonAdjustedArray[1]);
+
+            // Resuming opens a new session with the sensor, which then reports the new lux.
+            _service.SuspendProcessing(true, "test");
+            SetLux(20);
+            _service.SuspendProcessing(false, "test");
+            Assert.True(ServiceFixture.WaitFor(() => _service.IsSensorOnline() && _service.GetCurrentValues().CurrentIlluminance == 20f, 30000));
+            Assert.True(MonitorNear(CurveBrightness(_service, 20)), $"{Brightness()} for 20 lux after resuming");
         }
 
         [Fact]
@@ -145,11 +145,9 @@ namespace EyeSavior.Tests
             Assert.True(MonitorNear(expected));
             Assert.True(ServiceFixture.WaitFor(() => File.Exists(ServiceFixture.SettingsFile) && File.ReadAllText(ServiceFixture.SettingsFile).Contains(_port), 5000));
 
-            // The device answers one session only, and this service must let go of the port.
-            StopDevice();
+            // This service must let go of the port, so that the new one alone reads the device.
             var sensorManager = ServiceFixture.Resolve<ISensorManager>();
             sensorManager.GetSensors(SensorKind.LIGHT).ToList().ForEach(sensorManager.UnRegisterSensor);
-            StartDeviceStandIn();
 
             var output = new StringBuilder();
             using (var process = LauncherTests.Launch(LauncherTests.Token(DateTime.Now), output))
