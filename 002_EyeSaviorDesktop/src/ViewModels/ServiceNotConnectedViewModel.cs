@@ -9,11 +9,7 @@ namespace EyeSaviorDesktop.ViewModels
 
         public ServiceNotConnectedViewModel(CommonModel commonModel, IRegionManager regionManager) : base(commonModel, regionManager)
         {
-            RetryCommand = new DelegateCommand(() =>
-            {
-                regionManager.RequestNavigate(ContentRegion, nameof(Views.ViewInfo));
-                commonModel.ConnectService();
-            });
+            RetryCommand = new DelegateCommand(commonModel.NavigateToServiceConnecting);
         }
     }
 }

@@ -5,19 +5,14 @@ using Prism.Regions;
 namespace EyeSaviorDesktop.Views
 {
     /// <summary>
-    /// The top page: holds the content region, shows the connecting page and connects to the
-    /// service.
+    /// The top page: holds the content region and shows the connecting page.
     /// </summary>
     public partial class ViewInit : UserControl
     {
-        public ViewInit(CommonModel commonModel, IRegionManager regionManager)
+        public ViewInit(IRegionManager regionManager)
         {
             InitializeComponent();
-            Loaded += async (s, e) =>
-            {
-                regionManager.RequestNavigate(PageViewModel.ContentRegion, nameof(ViewInfo));
-                await commonModel.ConnectService();
-            };
+            Loaded += (s, e) => regionManager.RequestNavigate(PageViewModel.ContentRegion, nameof(ViewInfo));
         }
     }
 }
