@@ -17,6 +17,11 @@ namespace EyeSaviorDesktop.Proc
 
         private readonly WcfClientManager _wcfClientManager;
 
+        /// <summary>
+        /// Set once this copy of the client has started the service; only then does Stop quit it.
+        /// </summary>
+        private bool _started;
+
         public ProcessServiceManager(WcfClientManager wcfClientManager)
         {
             _wcfClientManager = wcfClientManager;
@@ -30,6 +35,7 @@ namespace EyeSaviorDesktop.Proc
             var path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ServiceProgram + ".exe");
             var token = Convert.ToBase64String(Encoding.UTF8.GetBytes(DateTime.Now.ToString()));
             Process.Start(new ProcessStartInfo(path, token) { UseShellExecute = false, CreateNoWindow = true });
+            _started = true;
             Log.Info("Service started");
         }
 
@@ -42,10 +48,14 @@ namespace EyeSaviorDesktop.Proc
         }
 
         /// <summary>
-        /// Asks the service to quit; with wait, gives it five seconds to end.
+        /// Asks the service to quit, if this copy started it; with wait, gives it five seconds to end.
         /// </summary>
         public void Stop(bool wait)
         {
+            if (!_started)
+            {
+                return;
+            }
             try
             {
                 _wcfClientManager.GetClient().Quit();
