@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using EyeSaviorCommon.Wcf;
 using EyeSaviorDesktop;
 using EyeSaviorDesktop.ViewModels;
 using Xunit;
@@ -37,6 +38,19 @@ namespace EyeSavior.Tests
             Assert.NotEqual(Monitor(1), Monitor(2));
             Assert.False(Monitor(1).Equals(null));
             Assert.Equal(1.2, Monitor(1, 1.2).ToMonitorRecord().Multiplier);
+        }
+
+        /// <summary>
+        /// The Settings page keeps its chosen port when the port list is fetched again.
+        /// </summary>
+        [Fact]
+        public void ARefetchedPortListHoldsTheChosenPort()
+        {
+            var chosen = new SerialPortInfo { PortName = "COM3", Description = "USB Serial Port" };
+            var refetched = new HashSet<SerialPortInfo> { new SerialPortInfo(), new SerialPortInfo { PortName = "COM3" } };
+
+            Assert.Contains(chosen, refetched);
+            Assert.DoesNotContain(new SerialPortInfo { PortName = "COM4" }, refetched);
         }
     }
 }

@@ -10,5 +10,12 @@ namespace EyeSaviorCommon.Wcf
 
         [DataMember]
         public string Description { get; set; }
+
+        /// <summary>
+        /// The same port in a newly fetched list counts as the one already chosen.
+        /// </summary>
+        public override bool Equals(object obj) => obj is SerialPortInfo other && PortName == other.PortName;
+
+        public override int GetHashCode() => PortName?.GetHashCode() ?? 0;
     }
 }
