@@ -43,8 +43,8 @@ namespace EyeSaviorCommon.Animation
                 if (!animatedObjects.Contains(options))
                 {
                     animatedObjects.Add(options);
-                    // If no animations are running, then kick off thread
-                    if (animatedObjects.Count == 1)
+                    // If no loop is running, then kick off thread
+                    if (taskAnimate == null || taskAnimate.IsCompleted)
                     {
                         StartAnimation();
                     }
@@ -93,7 +93,12 @@ namespace EyeSaviorCommon.Animation
                     animatedObjectsCopy = new HashSet<IAnimationAction>(animatedObjects);
                     if (animatedObjectsCopy.Count == 0)
                     {
-                        // Leaving here lets the next AddAnimation start a fresh loop.
+                        // Leaving here lets the next AddAnimation start a fresh loop; a loop
+                        // cancelled by Reset no longer owns taskAnimate.
+                        if (!ct.IsCancellationRequested)
+                        {
+                            taskAnimate = null;
+                        }
                         break;
                     }
                 }

@@ -263,10 +263,10 @@ namespace EyeSaviorCommon.Display
                 lock (this.rampAnimator.lck)
                 {
                     value = this.rampAnimator.currentValue;
+                    // The listener is called under the lock, as an instant AnimateTo calls it, so
+                    // a step's older value cannot reach the monitors after an instant set.
+                    this.rampAnimator.RampAnimatorListener.PerformAnimation(value);
                 }
-                // The listener is called outside the lock so a slow monitor write does not block
-                // AnimateTo.
-                this.rampAnimator.RampAnimatorListener.PerformAnimation(value);
             }
 
             /* If it hasn't converged yet then keep the ramp animation going. */
@@ -284,6 +284,12 @@ namespace EyeSaviorCommon.Display
             this.rampAnimator.RampAnimatorListener.OnAnimationEnd();
             lock (this.rampAnimator.lck)
             {
+                // A target set after the check above keeps the ramp going, as AnimateTo leaves
+                // the start to a running animation.
+                if (!this.rampAnimator.targetValue.NearlyEqual(this.rampAnimator.currentValue))
+                {
+                    return true;
+                }
                 this.rampAnimator.animating = false;
             }
             return false;
