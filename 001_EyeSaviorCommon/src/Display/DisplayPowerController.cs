@@ -135,6 +135,8 @@ namespace EyeSaviorCommon.Display
         /// </summary>
         public void Reset()
         {
+            // mLock as well, which UpdatePowerState holds while it reads the same fields.
+            lock (mLock)
             using (var slimWrapper = new SemaphoreSlimWrapper(semaphore))
             {
                 slimWrapper.Wait();
