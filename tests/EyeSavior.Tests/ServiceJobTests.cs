@@ -58,6 +58,7 @@ namespace EyeSavior.Tests
             SetManual(0.3f);
             Assert.True(MonitorsReach(30, 30));
             Assert.Equal(0.3f, _service.GetCurrentValues().CurrentMonitorBrightness.Value, 2);
+            Assert.Equal(0.3f, ServiceFixture.Resolve<EyeSaviorCommon.Server.IDisplayPowerState>().ScreenBrightness, 2);
             Assert.Equal(0.3f, _service.GetManualBrightness(), 2);
             Assert.False(_service.GetUseAutoBrightness());
 

@@ -126,10 +126,10 @@ namespace EyeSaviorCommon.Server
                     if (monitorList.Count > 0)
                     {
                         KeyValuePair<IntPtr, MonitorService.BrightnessData> data = monitorList[0];
-                        // Returns the first cached display's raw brightness converted to an
-                        // integer, not a 0.0 to 1.0 fraction; which display comes first depends on
-                        // dictionary order, and with two displays only one of them is read.
-                        return Convert.ToInt32(data.Value.CurrentBrightness);
+                        // Returns the first cached display's brightness as a 0.0 to 1.0 fraction,
+                        // as the setter takes it; which display comes first depends on dictionary
+                        // order, and with two displays only one of them is read.
+                        return data.Value.BrightnessPercent;
                     }
                 }
                 // Reached only when no display has cached brightness data, for example when none
