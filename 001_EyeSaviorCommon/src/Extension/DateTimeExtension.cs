@@ -22,7 +22,9 @@ namespace EyeSaviorCommon.Extension
         /// <returns></returns>
         public static long GetTicksNano(this DateTime dateTime)
         {
-            return dateTime.Ticks * 100;
+            // Counted from 1970, since nanoseconds from year 1 overflow a long; callers only take
+            // differences.
+            return (dateTime.Ticks - new DateTime(1970, 1, 1).Ticks) * 100;
         }
     }
 }
