@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -118,6 +119,36 @@ namespace EyeSavior.Tests
             _service.SuspendProcessing(false, "test");
             Assert.True(ServiceFixture.WaitFor(() => _service.IsSensorOnline() && _service.GetCurrentValues().CurrentIlluminance == 20f, 30000));
             Assert.True(MonitorNear(CurveBrightness(_service, 20)), $"{Brightness()} for 20 lux after resuming");
+        }
+
+        /// <summary>
+        /// The serial driver on its own skips a line that is not a reading and reads on.
+        /// </summary>
+        [Fact]
+        public void TheSerialDriverSkipsALineThatIsNotAReading()
+        {
+            var events = new List<SensorDataReceivedEventArgs>();
+            var driver = new SerialPortBasedDriver(new Sensor(_port, ServiceFixture.Resolve<ISensorManager>().SensorTypes[0]));
+            driver.DataReceived += (s, e) => { lock (events) events.Add(e); };
+            Func<float, bool> seen = lux => ServiceFixture.WaitFor(() => { lock (events) return events.Any(e => e.Values?.FirstOrDefault() == lux); });
+            driver.Start();
+            try
+            {
+                Assert.True(ServiceFixture.WaitFor(() => { lock (events) return events.Count > 0; }));
+                driver.WriteData("start");
+                Assert.True(seen(250));
+
+                File.WriteAllText(_luxFile, "dark");
+                System.Threading.Thread.Sleep(1500);
+                SetLux(30);
+
+                Assert.True(seen(30));
+                lock (events) Assert.DoesNotContain(events, e => e.SensorConnectionState == SensorConnectionState.Disconnected);
+            }
+            finally
+            {
+                driver.Stop();
+            }
         }
 
         [Fact]

@@ -219,10 +219,11 @@ namespace EyeSaviorCommon.Hardware
                     this.sensorDrivers[mLightSensor] = sensorDriversFactory.CreateSensorDriverInstance(mLightSensor);
                     this.sensorDrivers[mLightSensor].DataReceived += SensorManager_DataReceived;
                     this.sensorDrivers[mLightSensor].Start();
+                    samplingRate = this.sensorSamplingPeriods[mLightSensor];
                 }
 
-                // The rate is pushed only when it changed, and after the driver exists, so a new
-                // driver also gets the first period.
+                // The rate is pushed only when it changed or the driver is new, and after the
+                // driver exists, so a new driver also gets the stored period.
                 if (samplingRate != null)
                 {
                     this.sensorDrivers[mLightSensor].SamplingRateMs = samplingRate;

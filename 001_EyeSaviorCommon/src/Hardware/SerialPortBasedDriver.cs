@@ -183,7 +183,11 @@ namespace EyeSaviorCommon.Hardware
                         catch (System.Exception ee)
                         {
                             Trace.WriteLine(DebugUtil.TimeStamp + " - Hardware: SerialPort-related exception happened - " + ee.ToString());
-                            // Any other read error drops the port and waits before reopening it.
+                            // Any other read error closes the port and waits before reopening it.
+                            if (serialPort.IsOpen)
+                            {
+                                serialPort.Close();
+                            }
                             portOpened = false;
                             SendDisconnectedSensorEvent(sensor);
                             continue;
@@ -195,17 +199,27 @@ namespace EyeSaviorCommon.Hardware
                             List<float> values = new List<float>();
                             // Each line is comma separated "name=value" pairs, e.g.
                             // "lux=12.5,cct=4000" gives names lux and cct with values 12.5 and
-                            // 4000; a pair without "=" or a bad number throws and ends the loop.
+                            // 4000; a line with a pair without "=" or a bad number is skipped. An
+                            // empty line still throws and ends the loop, since a port whose device
+                            // has gone may read as endless empty lines.
                             String[] rowValues = rawData.Split(',');
-                            foreach (var kv in rowValues)
+                            try
                             {
-                                var itemParts = kv.Split('=');
-                                var name = itemParts[0];
-                                // Invariant culture so a decimal point parses the same on machines
-                                // using a comma separator.
-                                var value = float.Parse(itemParts[1], CultureInfo.InvariantCulture);
-                                names.Add(name);
-                                values.Add(value);
+                                foreach (var kv in rowValues)
+                                {
+                                    var itemParts = kv.Split('=');
+                                    var name = itemParts[0];
+                                    // Invariant culture so a decimal point parses the same on
+                                    // machines using a comma separator.
+                                    var value = float.Parse(itemParts[1], CultureInfo.InvariantCulture);
+                                    names.Add(name);
+                                    values.Add(value);
+                                }
+                            }
+                            catch (System.Exception ee) when (rawData.Length > 0)
+                            {
+                                Trace.WriteLine(DebugUtil.TimeStamp + " - Hardware: SerialPort line skipped - " + ee.ToString());
+                                continue;
                             }
     
                             DataReceived(this, new SensorDataReceivedEventArgs(sensor, names.ToArray(), values.ToArray(), SensorConnectionState.Connected));

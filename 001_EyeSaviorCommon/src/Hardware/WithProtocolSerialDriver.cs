@@ -216,9 +216,10 @@ namespace EyeSaviorCommon.Hardware
                         case DriverState.Handshaking:
                             {
                                 sessionRestartWaitMs = ResponseWaitTimeoutMs;
+                                // Set before the request, so an ack that comes at once finds it.
+                                _threadStatus = DriverState.AwaitingAck;
                                 // 通信開始要求
                                 RequestSessionStart();
-                                _threadStatus = DriverState.AwaitingAck;
                                 break;
                             }
                         case DriverState.Streaming:
@@ -302,7 +303,8 @@ namespace EyeSaviorCommon.Hardware
                         _sensorDriver.Stop();
                         // The port stays closed during the back-off. Idle is set only afterwards,
                         // so the next pass starts the port again.
-                        Task.Delay(sessionRestartWaitMs, cancellationToken).Wait();
+                        // GetResult throws the cancellation itself, not an AggregateException.
+                        Task.Delay(sessionRestartWaitMs, cancellationToken).GetAwaiter().GetResult();
                         _threadStatus = DriverState.Idle;
                     }
                 }
