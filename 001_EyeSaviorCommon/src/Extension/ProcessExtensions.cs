@@ -9,10 +9,12 @@ namespace EyeSaviorCommon.Extension
         public static string GetProcessOwner(this Process process)
         {
             string query = StringTable.GetText30() + process.Id.ToString();
-            System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher(query);
+            using System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher(query);
+            using System.Management.ManagementObjectCollection results = searcher.Get();
 
-            foreach (System.Management.ManagementObject mo in searcher.Get())
+            foreach (System.Management.ManagementObject mo in results)
             {
+                using System.Management.ManagementObject current = mo;
                 string[] argList = { string.Empty, string.Empty };
                 // InvokeMethod writes the out parameters back into argList. A return value of 0
                 // means success, and the first successful object wins.

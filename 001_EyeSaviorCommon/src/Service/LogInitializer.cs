@@ -61,9 +61,8 @@ namespace EyeSaviorCommon.Service
 
         private static void AppDomainOnUnhandledException(object? sender, UnhandledExceptionEventArgs e)
         {
-            // Records the event args type as the sender, and the exception itself is null when the
-            // thrown object is not an Exception.
-            Log.Error($"Unhandled exception, sender = {e.GetType()}, isTerminating = {e.IsTerminating}", e.ExceptionObject as Exception);
+            // The exception itself is null when the thrown object is not an Exception.
+            Log.Error($"Unhandled exception, sender = {sender}, isTerminating = {e.IsTerminating}", e.ExceptionObject as Exception);
         }
     }
 }

@@ -13,6 +13,7 @@ using EyeSaviorCommon.Wcf;
 using Prism.Events;
 using Unity;
 using System.IO.Ports;
+using System.Text.RegularExpressions;
 using EyeSaviorCommon.Unity;
 using Resources;
 
@@ -67,15 +68,14 @@ namespace EyeSaviorServiceCommon.Wcf
                 // port; a missing Caption property would throw here.
                 var ports = searcher.Get().Cast<ManagementBaseObject>().ToList().Select(m => m["Caption"].ToString());
                 var systemPorts = SerialPort.GetPortNames();
-                // Substring matching means a name like COM1 can also match a caption for COM10,
-                // whichever comes first.
+                // The name must stand as a whole word, so COM1 does not match a caption for COM10.
                 var joinedPorts = systemPorts.Select(c =>
                 {
                     var item = c;
                     return new SerialPortInfo
                     {
                         PortName = item,
-                        Description = ports.FirstOrDefault(p=>p.Contains(item))
+                        Description = ports.FirstOrDefault(p=>Regex.IsMatch(p, @"\b" + Regex.Escape(item) + @"\b"))
                     };
                 }).ToList().ToArray();
                 return joinedPorts;
