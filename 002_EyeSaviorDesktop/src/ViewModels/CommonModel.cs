@@ -715,6 +715,8 @@ namespace EyeSaviorDesktop.ViewModels
                     this.temperatureCurvePoints = tpoints;
                     CryptoAddress = cra;
                     RaisePropertyChanged("IsSuspended");
+                    RaisePropertyChanged("CurvePoints");
+                    RaisePropertyChanged("TemperatureCurvePoints");
                 }));
 
             }
@@ -983,6 +985,9 @@ namespace EyeSaviorDesktop.ViewModels
                     wrapper.Wait();
                     if (requestQueue.Count == 0)
                     {
+                        // Cleared under the queue lock, so a request queued from now on starts a
+                        // new worker.
+                        queueTask = null;
                         break;
                     }
 

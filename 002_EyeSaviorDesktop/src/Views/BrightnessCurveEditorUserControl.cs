@@ -143,7 +143,7 @@ namespace EyeSaviorDesktop.Views
             // horizontally and 0.5 s vertically.
             var animX = new DoubleAnimation()
             {
-                To = x,
+                To = Math.Min(x, MAX_X),
                 Duration = new Duration(TimeSpan.FromSeconds(1))
             };
             var animY = new DoubleAnimation()
