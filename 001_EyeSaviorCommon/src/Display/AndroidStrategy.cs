@@ -126,8 +126,8 @@ namespace EyeSaviorCommon.Display
             mScreenBrightnessRampRateSlow = RampRateSlow;
             mAutomaticBrightnessController = new AutomaticBrightnessController(param);
 
-            displayPowerState = global::Unity.UnityContainerExtensions.Resolve<IDisplayPowerState>(Unity.Un.Instance);
-            mScreenBrightnessRampAnimator = new RampAnimator(global::Unity.UnityContainerExtensions.Resolve<MonitorService>(Unity.Un.Instance)) { RampAnimatorListener = new BrightnessRampListener(this) };
+            displayPowerState = Unity.Un.Instance.Resolve<IDisplayPowerState>();
+            mScreenBrightnessRampAnimator = new RampAnimator(Unity.Un.Instance.Resolve<MonitorService>()) { RampAnimatorListener = new BrightnessRampListener(this) };
         }
         /// <summary>
         /// ポリシーに従って、設定輝度を取得し、設定を実行する
@@ -164,7 +164,7 @@ namespace EyeSaviorCommon.Display
                             // 目的となる値(Screen Brightness)を得る
                             //----------------------------------------
                             newScreenBrightness = mAutomaticBrightnessController.GetAutomaticScreenBrightness();
-                            Trace.WriteLine(Util.DebugUtil.TimeStamp.ToString() + StringTable.GetText121() + newScreenBrightness.ToString());
+                            Trace.WriteLine(Util.DebugUtil.TimeStamp + StringTable.GetText121() + newScreenBrightness.ToString());
                         }
                     }
 
@@ -259,11 +259,11 @@ namespace EyeSaviorCommon.Display
         /// <param name="rate"></param>
         private void AnimateScreenBrightness(float target, float rate)
         {
-            Trace.WriteLine(Util.DebugUtil.TimeStamp.ToString() + StringTable.GetText122() + target.ToString());
+            Trace.WriteLine(Util.DebugUtil.TimeStamp + StringTable.GetText122() + target.ToString());
             // A refused ramp is only traced.
             if (!this.mScreenBrightnessRampAnimator.AnimateTo(target, rate))
             {
-                Trace.WriteLine(Util.DebugUtil.TimeStamp.ToString() + StringTable.GetText123() + target.ToString());
+                Trace.WriteLine(Util.DebugUtil.TimeStamp + StringTable.GetText123() + target.ToString());
             }
         }
         /// <summary>
@@ -288,7 +288,7 @@ namespace EyeSaviorCommon.Display
 
             public void OnAnimationEnd()
             {
-                Trace.WriteLine(Util.DebugUtil.TimeStamp.ToString() + StringTable.GetText126());
+                Trace.WriteLine(Util.DebugUtil.TimeStamp + StringTable.GetText126());
                 // The owner's callbacks are told once the ramp finishes.
                 this.mDisplayPowerController.mCallbacks.UpdateBrightness();
             }

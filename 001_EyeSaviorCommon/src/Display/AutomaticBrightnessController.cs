@@ -276,7 +276,7 @@ namespace EyeSaviorCommon.Display
         {
             this.mBrightnessHandler = new AutomaticBrightnessHandler(this);
 
-            mDisplayPowerController = ((IUnityContainer)Un.Instance).Resolve<IDisplayPowerState>();
+            mDisplayPowerController = Un.Instance.Resolve<IDisplayPowerState>();
 
             this.mAmbientBrightnessThresholds = new HysteresisLevels();
 
@@ -296,7 +296,7 @@ namespace EyeSaviorCommon.Display
             this.mScreenBrightnessRangeMaximum = config.ScreenBrightnessRangeMaximum;
             this.mBrighteningLightDebounceConfig = BRIGHTENING_LIGHT_DEBOUNCE;
             this.mDarkeningLightDebounceConfig = DARKENING_LIGHT_DEBOUNCE;
-            this.mSensorManager = ((IUnityContainer)Un.Instance).Resolve<ISensorManager>();
+            this.mSensorManager = Un.Instance.Resolve<ISensorManager>();
             this.mLightSensorWarmUpTimeConfig = 0;
             this.mNormalLightSensorRate = LIGHT_SENSOR_RATE;
             this.mBrightnessInterpolator= config.BrightnessInterpolator;

@@ -79,7 +79,7 @@ namespace EyeSaviorCommon.Display
                         if (physicalMonitor != null)
                         {
                             var clampedBrightness =
-                                ((float)monitorService.GetBrightnessDataForPhysicalMonitor(physicalMonitor.HPhysicalMonitor).BrightnessPercent /
+                                (monitorService.GetBrightnessDataForPhysicalMonitor(physicalMonitor.HPhysicalMonitor).BrightnessPercent /
                                 Convert.ToSingle(Un.Instance.Resolve<EyeSaviorController>()
                                     .GetMultiplierPhysicalForMonitor(physicalMonitor))).ClampAbsoluteBrightness();
                             // firstTime stays true when no monitor is online or the read throws,

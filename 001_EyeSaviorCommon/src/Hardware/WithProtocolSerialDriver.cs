@@ -285,14 +285,14 @@ namespace EyeSaviorCommon.Hardware
                             break;
                         default:
                             {
-                                throw new InvalidOperationException(Util.DebugUtil.TimeStamp.ToString() + StringTable.GetText105());
+                                throw new InvalidOperationException(Util.DebugUtil.TimeStamp + StringTable.GetText105());
                             }
                     }
 
                     if (!needCancelCurrentSession)
                     {
                         // 状態の更新を待つ
-                        Trace.WriteLine(Util.DebugUtil.TimeStamp.ToString() + StringTable.GetText106() + sessionRestartWaitMs.ToString());
+                        Trace.WriteLine(Util.DebugUtil.TimeStamp + StringTable.GetText106() + sessionRestartWaitMs.ToString());
                         // The timeout is what lets a stalled state be noticed on the next pass.
                         _eventArrived.WaitOne(sessionRestartWaitMs);
                     }

@@ -155,11 +155,11 @@ namespace EyeSaviorCommon.Os
                         {
                             _tasks.Remove(target);
                         }
-                        Trace.WriteLine(DebugUtil.TimeStamp.ToString() + " HandlerCount " + _tasks.Count);
+                        Trace.WriteLine(DebugUtil.TimeStamp + " HandlerCount " + _tasks.Count);
                     }
                 });
 
-                Trace.WriteLine(DebugUtil.TimeStamp.ToString() + " HandlerCount " + _tasks.Count);
+                Trace.WriteLine(DebugUtil.TimeStamp + " HandlerCount " + _tasks.Count);
             }
         }
 
@@ -194,11 +194,11 @@ namespace EyeSaviorCommon.Os
                         latchInnner.Wait();
 
                         _dictTasks[what].Remove(item);
-                        Trace.WriteLine(DebugUtil.TimeStamp.ToString() + " HandlerWhat " + what + " HandlerCount " + _dictTasks[what].Count);
+                        Trace.WriteLine(DebugUtil.TimeStamp + " HandlerWhat " + what + " HandlerCount " + _dictTasks[what].Count);
                     }
                 });
 
-                Trace.WriteLine(DebugUtil.TimeStamp.ToString() + " HandlerWhat " + what + " HandlerCount " + _dictTasks[what].Count);
+                Trace.WriteLine(DebugUtil.TimeStamp + " HandlerWhat " + what + " HandlerCount " + _dictTasks[what].Count);
             }
         }
         
@@ -261,7 +261,7 @@ namespace EyeSaviorCommon.Os
                         ForEach(t => t.CancellationSource.Cancel());
                     // Each remaining entry is dropped at once without waiting for its task.
                     _dictTasks[what] = new List<TaskEntry>();
-                    Trace.WriteLine(DebugUtil.TimeStamp.ToString() + " HandlerWhat " + what + " HandlerCount " + _dictTasks[what].Count);
+                    Trace.WriteLine(DebugUtil.TimeStamp + " HandlerWhat " + what + " HandlerCount " + _dictTasks[what].Count);
                 }
             }
         }

@@ -209,7 +209,7 @@ namespace EyeSaviorDesktop.ViewModels
                 await wrapper.WaitAsync();
                 tasks.Add(t);
             }
-            await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+            await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
             {
                 RaisePropertyChanged("IsProcessing");
             }));
@@ -222,7 +222,7 @@ namespace EyeSaviorDesktop.ViewModels
                 await wrapper.WaitAsync();
                 tasks.Remove(t);
             }
-            await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+            await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
             {
                 RaisePropertyChanged("IsProcessing");
             }));
@@ -254,7 +254,7 @@ namespace EyeSaviorDesktop.ViewModels
             {
                 if (e.IsWcfDisconnected())
                 {
-                    await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                    await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                     {
                         NavigateToServiceConnecting();
                     }));
@@ -289,7 +289,7 @@ namespace EyeSaviorDesktop.ViewModels
             {
                 if (e.IsWcfDisconnected())
                 {
-                    await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                    await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                     {
                         NavigateToServiceConnecting();
                     }));
@@ -323,7 +323,7 @@ namespace EyeSaviorDesktop.ViewModels
             {
                 if (e.IsWcfDisconnected())
                 {
-                    await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                    await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                     {
                         NavigateToServiceConnecting();
                     }));
@@ -357,7 +357,7 @@ namespace EyeSaviorDesktop.ViewModels
             {
                 if (e.IsWcfDisconnected())
                 {
-                    await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                    await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                     {
                         NavigateToServiceConnecting();
                     }));
@@ -390,7 +390,7 @@ namespace EyeSaviorDesktop.ViewModels
             catch (Exception e)
             {
                 if (e.IsWcfDisconnected()) {
-                    await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                    await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                     {
                         NavigateToServiceConnecting();
                     }));
@@ -432,7 +432,7 @@ namespace EyeSaviorDesktop.ViewModels
                                 await InitializeData();
                             } catch (Exception e) {
                                 log.Error("could not initialize data from services", e);
-                                    await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                                    await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                                     {
                                         NavigateToServiceNotConnected();
                                     }));
@@ -501,7 +501,7 @@ namespace EyeSaviorDesktop.ViewModels
                     }
                     catch (Exception)
                     {
-                        await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                        await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                         {
                             NavigateToServiceConnecting();
                         }));
@@ -543,7 +543,7 @@ namespace EyeSaviorDesktop.ViewModels
 
                     // CONNECTED is set only after the data is loaded. PeriodicCheck starts pinging
                     // from this point.
-                    await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                    await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                     {
                         AppState = AppState.CONNECTED;
                     }));
@@ -557,7 +557,7 @@ namespace EyeSaviorDesktop.ViewModels
                 {
                     log.Error("could not connect to EyeSavior eye protection service", e);
 
-                    await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                    await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                     {
                         NavigateToServiceNotConnected();
                     }));
@@ -567,7 +567,7 @@ namespace EyeSaviorDesktop.ViewModels
             }
 
             // Reached only when every attempt has failed.
-            await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+            await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
             {
                 NavigateToServiceNotConnected();
             }));
@@ -587,16 +587,16 @@ namespace EyeSaviorDesktop.ViewModels
                     var adj = eyeSaviorService.GetAutoBrightnessAdjustment();
                     var man = eyeSaviorService.GetManualBrightness();
 
-                    Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                    Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                     {
-                        UpdateBrightnessStateWithParams(useab, (float)adj, (float)man, sonl);
+                        UpdateBrightnessStateWithParams(useab, adj, man, sonl);
                     }));
                 }
                 catch (Exception e)
                 {
                     if (e.IsWcfDisconnected())
                     {
-                        Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                        Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                         {
                             NavigateToServiceConnecting();
                         }));
@@ -621,19 +621,19 @@ namespace EyeSaviorDesktop.ViewModels
                     // The nullable brightness is kept null when the service reports none, so the
                     // view can tell "unknown" from zero.
                     if (currentValues.CurrentMonitorBrightness.HasValue)
-                        cmb = (float?)currentValues.CurrentMonitorBrightness.Value;
+                        cmb = currentValues.CurrentMonitorBrightness.Value;
 
-                    Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                    Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                     {
-                        LastLux = (double?)lux;
-                        CurrentMonitorBrightness = (double?)cmb;
+                        LastLux = lux;
+                        CurrentMonitorBrightness = cmb;
                     }));
                 }
                 catch (Exception e)
                 {
                     if (e.IsWcfDisconnected())
                     {
-                        Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                        Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                         {
                             NavigateToServiceConnecting();
                         }));
@@ -677,13 +677,13 @@ namespace EyeSaviorDesktop.ViewModels
                 var lux = cvals.CurrentIlluminance;
                 float? cmb = null;
                 if (cvals.CurrentMonitorBrightness.HasValue)
-                    cmb = (float?)cvals.CurrentMonitorBrightness.Value;
+                    cmb = cvals.CurrentMonitorBrightness.Value;
 
                 // Registers only after every read has succeeded, so a failed initialisation leaves
                 // no registration for this client name.
                 eyeSaviorService.RegisterClient(wcfClientManager.ClientServiceName);
 
-                await Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                await Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                 {
                     UpdateMonitorList(monl, selmons);
                     this.SerialPorts = spl;
@@ -708,9 +708,9 @@ namespace EyeSaviorDesktop.ViewModels
                     // Curves and suspended state are also set through fields, so their setters do
                     // not push the values back. The notifications are raised by hand.
                     this.curvePoints = cpoints;
-                    UpdateBrightnessStateWithParams(useab, (float)adj, (float)man, sonl);
-                    LastLux = (double?)lux;
-                    CurrentMonitorBrightness = (double?)cmb;
+                    UpdateBrightnessStateWithParams(useab, adj, man, sonl);
+                    LastLux = lux;
+                    CurrentMonitorBrightness = cmb;
                     this.isSuspended = issusp;
                     this.temperatureCurvePoints = tpoints;
                     CryptoAddress = cra;
@@ -812,7 +812,7 @@ namespace EyeSaviorDesktop.ViewModels
                 {
                     if (e.IsWcfDisconnected())
                     {
-                        Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                        Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                         {
                             NavigateToServiceConnecting();
                         }));
@@ -840,12 +840,12 @@ namespace EyeSaviorDesktop.ViewModels
             if (useab)
             {
                 sliderMinimum = -1;
-                brightness = (double)adj;
+                brightness = adj;
             }
             else
             {
                 sliderMinimum = 0;
-                brightness = (double)man;
+                brightness = man;
             }
             RaisePropertyChanged("SliderMinimum");
             RaisePropertyChanged("Brightness");
@@ -912,8 +912,8 @@ namespace EyeSaviorDesktop.ViewModels
             // as a manual brightness.
             if (readBrightness)
             {
-                float adj = (float)eyeSaviorService.GetAutoBrightnessAdjustment();
-                float man = (float)eyeSaviorService.GetManualBrightness();
+                float adj = eyeSaviorService.GetAutoBrightnessAdjustment();
+                float man = eyeSaviorService.GetManualBrightness();
                 if (AutoBrightnessEnabled)
                 {
                     SliderMinimum = -1;
@@ -955,7 +955,7 @@ namespace EyeSaviorDesktop.ViewModels
                         {
                             if (e.IsWcfDisconnected())
                             {
-                                Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                                 {
                                     NavigateToServiceConnecting();
                                 }));
@@ -1025,7 +1025,7 @@ namespace EyeSaviorDesktop.ViewModels
 
                 var selmons = eyeSaviorService.GetSelectedMonitors();
 
-                Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                 {
                     UpdateMonitorList(monl, selmons);
                 }));
@@ -1037,7 +1037,7 @@ namespace EyeSaviorDesktop.ViewModels
             PerformRefreshAction(() =>
             {
                 var cpoints = new ObservableCollection<CalibrationCurvePoint>(eyeSaviorService.GetCalibrationCurve());
-                Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                 {
                     curvePoints = cpoints;
                     RaisePropertyChanged("CurvePoints");
@@ -1050,7 +1050,7 @@ namespace EyeSaviorDesktop.ViewModels
             PerformRefreshAction(() =>
             {
                 var cpoints = new ObservableCollection<CalibrationCurvePoint>(eyeSaviorService.GetTemperatureCalibrationCurve());
-                Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                 {
                     temperatureCurvePoints = cpoints;
                     RaisePropertyChanged("TemperatureCurvePoints");
@@ -1065,7 +1065,7 @@ namespace EyeSaviorDesktop.ViewModels
                 var selport = eyeSaviorService.GetConfiguredSerialPort();
                 var spl = new ObservableCollection<SerialPortInfo>(eyeSaviorService.GetSerialPorts());
 
-                Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                 {
                     UpdateSerialPorts(spl, selport);
                 }));
@@ -1077,7 +1077,7 @@ namespace EyeSaviorDesktop.ViewModels
             PerformRefreshAction(() =>
             {
                 var issusp = eyeSaviorService.IsSuspended();
-                Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                 {
                     isSuspended = issusp;
                     RaisePropertyChanged("IsSuspended");
@@ -1098,7 +1098,7 @@ namespace EyeSaviorDesktop.ViewModels
                     var cra = eyeSaviorService.GetCryptoAddress();
                     if (cra != null)
                     {
-                        Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                        Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                         {
                             cryptoAddress = cra;
                             RaisePropertyChanged("CryptoAddress");
@@ -1132,7 +1132,7 @@ namespace EyeSaviorDesktop.ViewModels
                 {
                     if (e.IsWcfDisconnected())
                     {
-                        Application.Current.Dispatcher.BeginInvoke((System.Windows.Threading.DispatcherPriority)System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
+                        Application.Current.Dispatcher.BeginInvoke(System.Windows.Threading.DispatcherPriority.Normal, (Delegate)(() =>
                          {
                              NavigateToServiceConnecting();
                          }));

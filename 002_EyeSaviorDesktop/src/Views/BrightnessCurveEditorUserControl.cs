@@ -36,8 +36,8 @@ namespace EyeSaviorDesktop.Views
                 // gives 64 lux at 0.5.
                 for (int i = 1; i < 13; i++)
                 {
-                    float lux = Convert.ToSingle(Math.Pow(2, (double)i));
-                    float val = ((float)i) / 12f;
+                    float lux = Convert.ToSingle(Math.Pow(2, i));
+                    float val = i / 12f;
                     luxList.Add(lux);
                     valList.Add(val);
 
@@ -60,7 +60,7 @@ namespace EyeSaviorDesktop.Views
 
                 for (int i = 1; i < 13; i++)
                 {
-                    float lux = Convert.ToSingle(Math.Pow(2, (double)i));
+                    float lux = Convert.ToSingle(Math.Pow(2, i));
                     // Logarithmic curve capped at 1 from 1254 lux up; e.g. 64 lux gives
                     // (9.9323*4.1589+27.059)/100 ≈ 0.684.
                     float val = lux < 1254 ? Convert.ToSingle((9.932299613952637 * Math.Log(lux) + 27.05900001525879) / 100) : 1f;

@@ -71,13 +71,12 @@ namespace EyeSaviorServiceCommon.Wcf
                 // The name must stand as a whole word, so COM1 does not match a caption for COM10.
                 var joinedPorts = systemPorts.Select(c =>
                 {
-                    var item = c;
                     return new SerialPortInfo
                     {
-                        PortName = item,
-                        Description = ports.FirstOrDefault(p=>Regex.IsMatch(p, @"\b" + Regex.Escape(item) + @"\b"))
+                        PortName = c,
+                        Description = ports.FirstOrDefault(p=>Regex.IsMatch(p, @"\b" + Regex.Escape(c) + @"\b"))
                     };
-                }).ToList().ToArray();
+                }).ToArray();
                 return joinedPorts;
             }
         }
@@ -89,13 +88,12 @@ namespace EyeSaviorServiceCommon.Wcf
         }
 
         /// <summary>
-        /// Flattens every logical monitor into its physical monitors, in scan order; the index
-        /// argument is unused.
+        /// Flattens every logical monitor into its physical monitors, in scan order.
         /// </summary>
         public MonitorInfo[] GetMonitors()
         {
             _monitorService.EnsureScannedMonitors();
-            return _monitorService.Monitors.SelectMany((m, i) => m.PhysicalMonitors.Select(p=> new MonitorInfo(p)).ToList()).ToArray();
+            return _monitorService.Monitors.SelectMany(m => m.PhysicalMonitors.Select(p=> new MonitorInfo(p))).ToArray();
         }
         
         public SerialPortInfo GetConfiguredSerialPort()
