@@ -132,9 +132,9 @@ namespace EyeSaviorCommon.Display
         /// <summary>
         /// ポリシーに従って、設定輝度を取得し、設定を実行する
         /// </summary>
-        /// <param name="mPowerRequest"></param>
+        /// <param name="powerRequest"></param>
         /// <param name="autoBrightnessAdjustmentChanged"></param>
-        public void Perform(DisplayPowerRequest mPowerRequest, bool autoBrightnessAdjustmentChanged)
+        public void Perform(DisplayPowerRequest powerRequest, bool autoBrightnessAdjustmentChanged)
         {
             using (var semaphore = new SemaphoreSlimWrapper(_semaphore))
             {
@@ -143,10 +143,10 @@ namespace EyeSaviorCommon.Display
                 var newScreenBrightness = -1.0f;
                 var usePresetAutomaticBrightness = false;
                 // 設定値の自動輝度補正
-                usePresetAutomaticBrightness = mPowerRequest.UseAutoBrightness;
+                usePresetAutomaticBrightness = powerRequest.UseAutoBrightness;
                 // Configured on every call so the request's auto setting and adjustment apply
                 // before lux is read.
-                mAutomaticBrightnessController.Configure(usePresetAutomaticBrightness, mPowerRequest.ScreenAutoBrightnessAdjustment);
+                mAutomaticBrightnessController.Configure(usePresetAutomaticBrightness, powerRequest.ScreenAutoBrightnessAdjustment);
                 bool useAutomaticBrightnessValueFallback = false;
                 bool automaticBrightnessValid = true;
                 // Ambient Luxを取得する
@@ -196,7 +196,7 @@ namespace EyeSaviorCommon.Display
                 if (newScreenBrightness < 0.0f)
                 {
                     // Used when auto brightness is off or produced no value.
-                    newScreenBrightness = this.ClampScreenBrightness(mPowerRequest.ScreenBrightness);
+                    newScreenBrightness = this.ClampScreenBrightness(powerRequest.ScreenBrightness);
                 }
                 //----------------------------------------
 
@@ -205,7 +205,7 @@ namespace EyeSaviorCommon.Display
                     // Ramps only when auto is on with valid lux, or when auto is off with a valid
                     // manual brightness. With monitors offline nothing is ramped.
                     if (automaticBrightnessValid && usePresetAutomaticBrightness
-                     || (!usePresetAutomaticBrightness && mPowerRequest.ScreenBrightnessValid))
+                     || (!usePresetAutomaticBrightness && powerRequest.ScreenBrightnessValid))
                     {
                         // A second automatic pass with an unchanged adjustment uses 0.235; every
                         // other case uses 0.706.
@@ -280,31 +280,31 @@ namespace EyeSaviorCommon.Display
         /// </summary>
         private class BrightnessRampListener : RampAnimatorListener
         {
-            private AndroidStrategy mDisplayPowerController;
-            public BrightnessRampListener(AndroidStrategy controller)
+            private AndroidStrategy mStrategy;
+            public BrightnessRampListener(AndroidStrategy strategy)
             {
-                this.mDisplayPowerController = controller;
+                this.mStrategy = strategy;
             }
 
             public void OnAnimationEnd()
             {
                 Trace.WriteLine(Util.DebugUtil.TimeStamp + StringTable.GetText126());
                 // The owner's callbacks are told once the ramp finishes.
-                this.mDisplayPowerController.mCallbacks.UpdateBrightness();
+                this.mStrategy.mCallbacks.UpdateBrightness();
             }
 
             public void PerformAnimation(float value)
             {
-                if (!mDisplayPowerController.displayPowerState.MonitorsOnline)
+                if (!mStrategy.displayPowerState.MonitorsOnline)
                 {
                     // An offline display is not written; the throw stops this step instead.
                     throw new OperationCanceledException();
                 }
-                mDisplayPowerController.displayPowerState.ScreenBrightness = value;
+                mStrategy.displayPowerState.ScreenBrightness = value;
                 // Records every ramp step, not just the target, and publishes it to listeners.
-                mDisplayPowerController.CurrentScreenBrightness = value;
+                mStrategy.CurrentScreenBrightness = value;
                 // Update any windows monitoring for this value
-                mDisplayPowerController.eventAggregator.GetEvent<BrightnessEvent>().Publish(value);
+                mStrategy.eventAggregator.GetEvent<BrightnessEvent>().Publish(value);
             }
         }
     }

@@ -77,7 +77,7 @@ namespace EyeSaviorCommon.Display
         private LightSensorListener mSensorEventListener;
         private Sensor mLightSensor;
         private int mNormalLightSensorRate;
-        private IDisplayPowerState mDisplayPowerController;
+        private IDisplayPowerState mDisplayPowerState;
         private IBrightnessInterpolator mBrightnessInterpolator;
         private volatile bool mIsSuspended;
         /// <summary>
@@ -276,7 +276,7 @@ namespace EyeSaviorCommon.Display
         {
             this.mBrightnessHandler = new AutomaticBrightnessHandler(this);
 
-            mDisplayPowerController = Un.Instance.Resolve<IDisplayPowerState>();
+            mDisplayPowerState = Un.Instance.Resolve<IDisplayPowerState>();
 
             this.mAmbientBrightnessThresholds = new HysteresisLevels();
 
@@ -396,7 +396,7 @@ namespace EyeSaviorCommon.Display
         {
             // Nothing is computed or scheduled while monitors are offline; MonitorOnlineStateEvent
             // restarts updates through the power controller.
-            if (!mDisplayPowerController.MonitorsOnline)
+            if (!mDisplayPowerState.MonitorsOnline)
             {
                 // Do nothing
                 return;

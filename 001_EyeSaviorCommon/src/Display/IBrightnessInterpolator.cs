@@ -6,7 +6,7 @@ namespace EyeSaviorCommon.Display {
         /// <summary>
         /// Calculates a brightness value using the interpolation function
         /// </summary>
-        float CalculateValue(float ambientLux, float mScreenAutoBrightnessAdjustment);
+        float CalculateValue(float ambientLux, float screenAutoBrightnessAdjustment);
 
         /// <summary>
         /// Last adjustment

@@ -7,7 +7,7 @@ namespace EyeSaviorCommon.Display {
         /// <summary>
         /// Performs brightness strategy calculations, sends data to the controller (monitor manager)
         /// </summary>
-        void Perform(DisplayPowerRequest mPowerRequest, bool autoBrightnessAdjustmentChanged);
+        void Perform(DisplayPowerRequest powerRequest, bool autoBrightnessAdjustmentChanged);
 
         /// <summary>
         /// Brightness interpolator. Maps dependency between lux and brightness

@@ -98,7 +98,7 @@ namespace EyeSaviorCommon.Display
             }
         }
 
-        public float CalculateValue(float ambientLux, float mScreenAutoBrightnessAdjustment)
+        public float CalculateValue(float ambientLux, float screenAutoBrightnessAdjustment)
         {
             using (new SemaphoreSlimWrapper(this.semaphore))
             {
@@ -113,8 +113,8 @@ namespace EyeSaviorCommon.Display
 
                 // Adjustments of zero or below, including the -1 used by the recursive calls
                 // below, only read the curve and never move the points.
-                if (mScreenAutoBrightnessAdjustment > 0f &&
-                    !brightness.NearlyEqual(mScreenAutoBrightnessAdjustment))
+                if (screenAutoBrightnessAdjustment > 0f &&
+                    !brightness.NearlyEqual(screenAutoBrightnessAdjustment))
                 {
                     int nearestIndex = 0;
                     if (FixedBright ||
@@ -123,22 +123,22 @@ namespace EyeSaviorCommon.Display
                         // The other point is pushed up by the size of the correction when it would
                         // otherwise sit below, so the curve keeps rising with lux.
                         points[0].Lux = ambientLux;
-                        points[0].Brightness = mScreenAutoBrightnessAdjustment;
+                        points[0].Brightness = screenAutoBrightnessAdjustment;
                         if (points[1].Brightness < points[0].Brightness)
                         {
                             points[1].Brightness = Math.Min(
-                                1.0f, points[1].Brightness + Math.Abs(brightness - mScreenAutoBrightnessAdjustment));
+                                1.0f, points[1].Brightness + Math.Abs(brightness - screenAutoBrightnessAdjustment));
                         }
                     }
                     else
                     {
                         points[1].Lux = ambientLux;
-                        points[1].Brightness = mScreenAutoBrightnessAdjustment;
+                        points[1].Brightness = screenAutoBrightnessAdjustment;
                         if (points[1].Brightness < points[0].Brightness)
                         {
                             points[0].Brightness = Math.Max(
                                 0.0f,
-                                points[0].Brightness - Math.Abs(brightness - mScreenAutoBrightnessAdjustment));
+                                points[0].Brightness - Math.Abs(brightness - screenAutoBrightnessAdjustment));
                         }
                         nearestIndex = 1;
                     }
@@ -169,7 +169,7 @@ namespace EyeSaviorCommon.Display
                             }
                         }
                     }
-                    brightness = mScreenAutoBrightnessAdjustment;
+                    brightness = screenAutoBrightnessAdjustment;
                 }
                 // Results are always clamped to the range 0 to 1.
                 return Math.Max(0f, Math.Min(1f, brightness));

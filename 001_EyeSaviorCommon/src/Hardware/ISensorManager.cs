@@ -18,12 +18,12 @@ namespace EyeSaviorCommon.Hardware {
         /// <summary>
         /// UnregisterListener listener method
         /// </summary>
-        void UnregisterListener(SensorEventListener mLightSensorListener);
+        void UnregisterListener(SensorEventListener listener);
 
         /// <summary>
         /// RegisterListener listener method
         /// </summary>
-        void RegisterListener(SensorEventListener mLightSensorListener, Sensor mLightSensor, int samplingPeriodMs);
+        void RegisterListener(SensorEventListener listener, Sensor sensor, int samplingPeriodMs);
 
         /// <summary>
         /// GetSensor method

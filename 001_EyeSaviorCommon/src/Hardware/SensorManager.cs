@@ -81,10 +81,10 @@ namespace EyeSaviorCommon.Hardware
 
         /**
          * @brief 返回请求的传感器类型的默认传感器
-         * @param [in] sensorType - 请求传感器类型
+         * @param [in] sensorKind - 请求传感器类型
          * @return 一个传感器，如果没有，返回Null
          */
-        public Sensor GetDefaultSensor(SensorKind sensorType)
+        public Sensor GetDefaultSensor(SensorKind sensorKind)
         {
             using (SemaphoreSlimWrapper wrapper = new SemaphoreSlimWrapper(onSensorEventSemaphoreSlim))
             {
@@ -92,7 +92,7 @@ namespace EyeSaviorCommon.Hardware
 
                 // Returns the first registered sensor of this kind in registration order, not the
                 // selected one; null when none is registered.
-                return sensors.Find(s => s.SensorType.SensorKind == sensorType);
+                return sensors.Find(s => s.SensorType.SensorKind == sensorKind);
             }
         }
 
@@ -170,31 +170,31 @@ namespace EyeSaviorCommon.Hardware
          * @brief 向传感器注册监听器
          * @details 多次调用可以造成相同的传感器有多个监听器，每个监听器一个监听器回调可以通过 {@link #unregisterListener(SensorEventListener)} 删除一次
          * @note 客户端应该在需要时注册和取消注册监听器。因为这个类不会自动取消注册监听器，即使驱动程序已经关闭，也要确保取消注册监听器。
-         * @param [in] mLightSensorListener - 渴望得到传感器值的监听器
-         * @param [in] mLightSensor - 传感器 Sensor
+         * @param [in] listener - 渴望得到传感器值的监听器
+         * @param [in] sensor - 传感器 Sensor
          * @param [in] samplingPeriodMs - 采样间隔周期（毫秒）。驱动程序使用所有监听器中最小的采样间隔
          */
-        public void RegisterListener(SensorEventListener mLightSensorListener, Sensor mLightSensor, int samplingPeriodMs)
+        public void RegisterListener(SensorEventListener listener, Sensor sensor, int samplingPeriodMs)
         {
             using (SemaphoreSlimWrapper wrapper = new SemaphoreSlimWrapper(onSensorEventSemaphoreSlim))
             {                
                 wrapper.Wait();
 
-                if (mLightSensor == null)
+                if (sensor == null)
                 {
                     throw new ArgumentException(EnglishOrChinese.LightSensorIsNull);
                 }
 
-                if (!this.sensorListeners.ContainsKey(mLightSensor))
+                if (!this.sensorListeners.ContainsKey(sensor))
                 {
-                    this.sensorListeners[mLightSensor] = new List<SensorEventListener>();
+                    this.sensorListeners[sensor] = new List<SensorEventListener>();
                 }
 
                 // A listener already attached to this sensor is not added twice, so one
                 // UnregisterListener call removes it fully.
-                if (!this.sensorListeners[mLightSensor].Contains(mLightSensorListener))
+                if (!this.sensorListeners[sensor].Contains(listener))
                 {
-                    this.sensorListeners[mLightSensor].Add(mLightSensorListener);
+                    this.sensorListeners[sensor].Add(listener);
                 }
 
                 int? samplingRate = null;
@@ -202,31 +202,31 @@ namespace EyeSaviorCommon.Hardware
                 // The first registration stores its period; later ones only lower it, so the
                 // driver runs at the smallest period ever requested, e.g. 500 then 200 then 1000
                 // gives 200.
-                if (!this.sensorSamplingPeriods.ContainsKey(mLightSensor))
+                if (!this.sensorSamplingPeriods.ContainsKey(sensor))
                 {
-                    this.sensorSamplingPeriods[mLightSensor] = samplingPeriodMs;
+                    this.sensorSamplingPeriods[sensor] = samplingPeriodMs;
                     samplingRate = samplingPeriodMs;
                 }
                 
-                if (samplingPeriodMs < this.sensorSamplingPeriods[mLightSensor])
+                if (samplingPeriodMs < this.sensorSamplingPeriods[sensor])
                 {
-                    this.sensorSamplingPeriods[mLightSensor] = samplingPeriodMs;
+                    this.sensorSamplingPeriods[sensor] = samplingPeriodMs;
                     samplingRate = samplingPeriodMs;
                 }
 
-                if (!this.sensorDrivers.ContainsKey(mLightSensor))
+                if (!this.sensorDrivers.ContainsKey(sensor))
                 {
-                    this.sensorDrivers[mLightSensor] = sensorDriversFactory.CreateSensorDriverInstance(mLightSensor);
-                    this.sensorDrivers[mLightSensor].DataReceived += SensorManager_DataReceived;
-                    this.sensorDrivers[mLightSensor].Start();
-                    samplingRate = this.sensorSamplingPeriods[mLightSensor];
+                    this.sensorDrivers[sensor] = sensorDriversFactory.CreateSensorDriverInstance(sensor);
+                    this.sensorDrivers[sensor].DataReceived += SensorManager_DataReceived;
+                    this.sensorDrivers[sensor].Start();
+                    samplingRate = this.sensorSamplingPeriods[sensor];
                 }
 
                 // The rate is pushed only when it changed or the driver is new, and after the
                 // driver exists, so a new driver also gets the stored period.
                 if (samplingRate != null)
                 {
-                    this.sensorDrivers[mLightSensor].SamplingRateMs = samplingRate;
+                    this.sensorDrivers[sensor].SamplingRateMs = samplingRate;
                 }
             }            
         }
@@ -235,9 +235,9 @@ namespace EyeSaviorCommon.Hardware
          * @brief 从 SensorManager 删除与传感器相关的监听器。
          * @note 客户端应该在需要时注册和取消注册监听器。
          * @warning 当传感器不再有监听器时，对应的驱动程序会被关闭。
-         * @param [in] mLightSensorListener - 渴望得到传感器值的监听器
+         * @param [in] listener - 渴望得到传感器值的监听器
          */
-        public void UnregisterListener(SensorEventListener mLightSensorListener)
+        public void UnregisterListener(SensorEventListener listener)
         {
             using (SemaphoreSlimWrapper wrapper = new SemaphoreSlimWrapper(onSensorEventSemaphoreSlim))
             {
@@ -247,9 +247,9 @@ namespace EyeSaviorCommon.Hardware
                 // has its driver stopped.
                 foreach (var kv in this.sensorListeners)
                 {
-                    if (kv.Value.Contains(mLightSensorListener))
+                    if (kv.Value.Contains(listener))
                     {
-                        kv.Value.RemoveAll(l => l == mLightSensorListener);
+                        kv.Value.RemoveAll(l => l == listener);
                         // A sensor already unregistered has no driver left to stop.
                         if (kv.Value.Count == 0 && this.sensorDrivers.ContainsKey(kv.Key))
                         {

@@ -55,9 +55,9 @@ namespace EyeSaviorCommon.Server
 
         private void CaptureOnlineMonitorBrightness()
         {
-            List<PhysL> physicalMonitors = EnsureMonitorMultiplierList();
+            List<PhysicalMonitorWithMultiplier> physicalMonitors = EnsureMonitorMultiplierList();
             List<int> failedMonitors = new List<int>();
-            foreach (PhysL m in physicalMonitors)
+            foreach (PhysicalMonitorWithMultiplier m in physicalMonitors)
             {
                 // Brightness data is fetched once per handle and then reused, so later reads of
                 // the current brightness rely on the setter keeping CurrentBrightness up to date
@@ -148,7 +148,7 @@ namespace EyeSaviorCommon.Server
                     return;
                 }
                 _monitorService.EnsureScannedMonitors(true);
-                List<PhysL> monitors = EnsureMonitorMultiplierList();
+                List<PhysicalMonitorWithMultiplier> monitors = EnsureMonitorMultiplierList();
 
                 float brightnessPercent = value;
                 using (SemaphoreSlimWrapper wrapper = new SemaphoreSlimWrapper(_displayLock))
@@ -157,7 +157,7 @@ namespace EyeSaviorCommon.Server
                     CaptureOnlineMonitorBrightness();
                     List<int> newFailedMonitorCaptures = new List<int>();
                     bool monitorConnectionStateHasChanged = false;
-                    foreach (PhysL m in monitors)
+                    foreach (PhysicalMonitorWithMultiplier m in monitors)
                     {
                         if (_onlineBrightnessCache.ContainsKey(m.PhysicalMonitor.HPhysicalMonitor))
                         {
@@ -243,11 +243,11 @@ namespace EyeSaviorCommon.Server
                 if (!Un.Instance.Resolve<EyeSaviorController>().IsSuspended)
                 {
                     _monitorService.EnsureScannedMonitors(true);
-                    List<PhysL> monitors = EnsureAllConnectedMonitorMultiplierList();
+                    List<PhysicalMonitorWithMultiplier> monitors = EnsureAllConnectedMonitorMultiplierList();
                     var monitorConnectionStateHasChanged = false;
                     bool monitorOnline = false;
                     int monitorOnlineCount = 0;
-                    foreach (PhysL m in monitors)
+                    foreach (PhysicalMonitorWithMultiplier m in monitors)
                     {
                         try
                         {
@@ -328,7 +328,7 @@ namespace EyeSaviorCommon.Server
         /// includes only displays that support brightness, at a multiplier of 1. With a record it
         /// includes only displays whose handle index and description both match an entry.
         /// </summary>
-        private List<PhysL> EnsureMonitorMultiplierList()
+        private List<PhysicalMonitorWithMultiplier> EnsureMonitorMultiplierList()
         {
             List<MonitorService.PhysicalMonitor> physicalMonitors = _monitorService.OnlineMonitors;
             // KLUDGE There is ALWAYS an entry in the settings service, even when there are not any saved settings.
@@ -337,7 +337,7 @@ namespace EyeSaviorCommon.Server
             if (monitorRecords == null)
             {
                 // Since there are no saved settings, use all Online Monitors with a multiplier of 1, but filter out monitors that don't support brightness
-                return physicalMonitors.Where(m => m.SupportsBrightness).Select(m => new PhysL {PhysicalMonitor = m, Multiplier = 1.0}).ToList();
+                return physicalMonitors.Where(m => m.SupportsBrightness).Select(m => new PhysicalMonitorWithMultiplier {PhysicalMonitor = m, Multiplier = 1.0}).ToList();
             }
             else
             {
@@ -347,7 +347,7 @@ namespace EyeSaviorCommon.Server
                     m =>
                     {
                         MonitorRecord monitorRecord = monitorRecords.Find(n => n.VirtualMonitorIndex == (int)m.HPhysicalMonitor && n.Description == m.Description);
-                        return new PhysL {PhysicalMonitor = m, Multiplier = monitorRecord.Multiplier};
+                        return new PhysicalMonitorWithMultiplier {PhysicalMonitor = m, Multiplier = monitorRecord.Multiplier};
                     }).ToList();
             }
         }
@@ -356,7 +356,7 @@ namespace EyeSaviorCommon.Server
         /// Works like EnsureMonitorMultiplierList but uses every physical display, online or not
         /// and with or without brightness support, so polling can find displays coming back.
         /// </summary>
-        private List<PhysL> EnsureAllConnectedMonitorMultiplierList()
+        private List<PhysicalMonitorWithMultiplier> EnsureAllConnectedMonitorMultiplierList()
         {
             List<MonitorService.PhysicalMonitor> physicalMonitors = _monitorService.AllPhysicalMonitors;
             // KLUDGE There is ALWAYS an entry in the settings service, even when there are not any saved settings.
@@ -365,7 +365,7 @@ namespace EyeSaviorCommon.Server
             if (monitorRecords == null)
             {
                 // Since there are no saved settings, use all connected monitors with a multiplier of 1
-                return physicalMonitors.Select(m => new PhysL { PhysicalMonitor = m, Multiplier = 1.0 }).ToList();
+                return physicalMonitors.Select(m => new PhysicalMonitorWithMultiplier { PhysicalMonitor = m, Multiplier = 1.0 }).ToList();
             }
             else
             {
@@ -375,12 +375,12 @@ namespace EyeSaviorCommon.Server
                     m =>
                     {
                         MonitorRecord monitorRecord = monitorRecords.Find(n => n.VirtualMonitorIndex == (int)m.HPhysicalMonitor && n.Description == m.Description);
-                        return new PhysL { PhysicalMonitor = m, Multiplier = monitorRecord.Multiplier };
+                        return new PhysicalMonitorWithMultiplier { PhysicalMonitor = m, Multiplier = monitorRecord.Multiplier };
                     }).ToList();
             }
         }
 
-        private class PhysL
+        private class PhysicalMonitorWithMultiplier
         {
             public MonitorService.PhysicalMonitor PhysicalMonitor { get; set; }   
             public double Multiplier { get; set; }   

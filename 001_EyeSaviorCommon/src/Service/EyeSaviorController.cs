@@ -537,7 +537,7 @@ namespace EyeSaviorCommon.Service
 
         #region _monitorService
 
-        private void OnMonitorsSelectionChanged(bool u)
+        private void OnMonitorsSelectionChanged(bool monitorsOnline)
         {
             NotifyClients(DataUpdatedEnum.SelectedMonitors);
         }

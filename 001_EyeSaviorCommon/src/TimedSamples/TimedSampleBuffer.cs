@@ -21,10 +21,10 @@ namespace TimedSamples
         private int mStart;
         private int mEnd;
         private int mSize;
-        public TimedSampleBuffer(long duration, int rate)
+        public TimedSampleBuffer(long rate, int horizon)
         {
-            // Capacity is ceil(rate * 1.5 / duration); rate 1000 and duration 100 give 15 slots.
-            mCapacity = (int) Math.Ceiling(rate * GROWTH_FACTOR / duration);
+            // Capacity is ceil(horizon * 1.5 / rate); horizon 1000 and rate 100 give 15 slots.
+            mCapacity = (int) Math.Ceiling(horizon * GROWTH_FACTOR / rate);
             mValues = new float[mCapacity];
             mTimestamps = new long[mCapacity];
         }

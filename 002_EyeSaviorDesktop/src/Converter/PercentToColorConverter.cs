@@ -14,11 +14,11 @@ namespace EyeSaviorDesktop.Converter
         public static Color RgbLinearInterpolate(Color start, Color end, double r)
         {
             double r1 = 1 - r;
-            double s = r1*start.A + r*end.A;
-            double s1 = r1*start.R + r*end.R;
-            double s2 = r1*start.G + r*end.G;
-            double s3 = r1*start.B + r*end.B;
-            return Color.FromArgb((byte) s, (byte) s1, (byte) s2, (byte) s3);
+            double alpha = r1*start.A + r*end.A;
+            double red = r1*start.R + r*end.R;
+            double green = r1*start.G + r*end.G;
+            double blue = r1*start.B + r*end.B;
+            return Color.FromArgb((byte) alpha, (byte) red, (byte) green, (byte) blue);
         }
 
         /// <summary>
