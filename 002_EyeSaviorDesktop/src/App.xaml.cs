@@ -24,7 +24,7 @@ namespace EyeSaviorDesktop
         protected override void OnExit(ExitEventArgs e)
         {
             base.OnExit(e);
-            (EyeSaviorCommon.Unity.Un.Instance as IUnityContainer).Resolve<ProcessServiceManager>().Stop(true);
+            EyeSaviorCommon.Unity.Un.Instance.Resolve<ProcessServiceManager>().Stop(true);
             log.Info(EyeSaviorCommon.GlobalValue.UNITY_EXIT);
         }
     }

@@ -35,14 +35,14 @@ namespace EyeSaviorCommon.Animation
             }
         }
 
-        internal void AddAnimation(IAnimationAction options)
+        internal void AddAnimation(IAnimationAction action)
         {
             using (var w = new SemaphoreSlimWrapper(this.animatedObjectsLock))
             {
                 w.Wait();
-                if (!animatedObjects.Contains(options))
+                if (!animatedObjects.Contains(action))
                 {
-                    animatedObjects.Add(options);
+                    animatedObjects.Add(action);
                     // If no loop is running, then kick off thread
                     if (taskAnimate == null || taskAnimate.IsCompleted)
                     {

@@ -24,19 +24,19 @@ namespace EyeSaviorCommon.Display
         {
             mLastAdjustment = screenAutoBrightnessAdjustment;
             // The adjustment is clamped to the range -1 to 1 and used as an exponent: +1 gives
-            // gamma^(1/3), which brightens spline values below 1, and -1 gives gamma^3.
-            float gamma = mSpline.Interpolate(ambientLux);
-            float ggamma = 1.0f;
+            // value^(1/3), which brightens spline values below 1, and -1 gives value^3.
+            float value = mSpline.Interpolate(ambientLux);
+            float gamma = 1.0f;
             if (screenAutoBrightnessAdjustment != 0)
             {
                 float brighterFactor = Convert.ToSingle(Math.Pow(adjustmentBase, Math.Min(1.0f, Math.Max(-1.0f, -screenAutoBrightnessAdjustment))));
-                ggamma *= brighterFactor;
+                gamma *= brighterFactor;
             }
-            if (ggamma != 1.0f)
+            if (gamma != 1.0f)
             {
-                gamma = Convert.ToSingle(Math.Pow(gamma, ggamma));
+                value = Convert.ToSingle(Math.Pow(value, gamma));
             }
-            return gamma;
+            return value;
         }
     }
 }

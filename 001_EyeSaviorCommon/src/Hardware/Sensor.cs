@@ -40,8 +40,8 @@ namespace EyeSaviorCommon.Hardware
         {
             // Equality and hashing use only Id, so two sensors on different ports compare equal
             // until RegisterSensor assigns distinct ids; every new Sensor starts at 0.
-            Sensor obj2 = (obj as Sensor);
-            return obj2 != null && this.Id == obj2.Id;
+            Sensor other = obj as Sensor;
+            return other != null && this.Id == other.Id;
         }
 
         /**
