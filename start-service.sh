@@ -6,7 +6,7 @@ cd "$(dirname "$0")"
 
 gcc -shared -fPIC -O2 -Wall -o stubs/monitors/libmonitors.so stubs/monitors/monitors.c
 gcc -shared -fPIC -O2 -Wall -o stubs/sensor/libptyshim.so stubs/sensor/ptyshim.c -ldl
-dotnet build -v q -nologo 003_Bootstrap/Bootstrap.csproj
+dotnet build -v q -nologo Bootstrap/Bootstrap.csproj
 
 root=$PWD
 # The light sensor stand-in: a serial port at /tmp/eyesavior-sensor reporting the lux value
@@ -15,7 +15,7 @@ stubs/sensor/start-device.sh /tmp/eyesavior-sensor /tmp/eyesavior-lux &
 device=$!
 trap 'kill $device' EXIT
 
-cd 003_Bootstrap/bin/Debug/net48
+cd Bootstrap/bin/Debug/net48
 # The donation address comes from the local stand-in, not a remote server.
 sed -i "s#key=\"DonationAddressUrl\" value=\"[^\"]*\"#key=\"DonationAddressUrl\" value=\"file://$root/stubs/donation/address.txt\"#" Bootstrap.exe.config
 # The launcher takes the current local time, Base64 of its UTF-8 text, as the client passes it.
